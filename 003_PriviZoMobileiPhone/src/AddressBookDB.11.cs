@@ -4,8 +4,6 @@ using System.Data;
 using System.Data.SQLite;
 using System.Runtime.InteropServices;
 using System.IO;
-using PriviZo.SDK.Extensions;
-using PriviZo.SDK.SmartDevice.SQLServerCE;
 using PriviZo.SDK.Utility;
 
 namespace PriviZo.Mobile.iPhone

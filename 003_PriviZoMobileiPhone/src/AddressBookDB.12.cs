@@ -5,6 +5,7 @@ using System.Data;
 using System.Data.SQLite;
 using System.IO;
 using PriviZo.SDK.Utility;
+using static PriviZo.SDK.Utility.FunctionClass;
 using System.Drawing;
 using System.Windows.Forms;
 

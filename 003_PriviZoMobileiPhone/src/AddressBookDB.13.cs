@@ -4,8 +4,6 @@ using System.Data;
 using System.Data.SQLite;
 using System.Drawing;
 using System.Drawing.Imaging;
-using ND.SDK.Function;
-using PriviZo.SDK.Function;
 using PriviZo.SDK.Utility;
 using System.Windows.Forms;
 

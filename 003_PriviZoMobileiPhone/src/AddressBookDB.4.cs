@@ -1,7 +1,5 @@
 using System;
 using System.Data.SQLite;
-using PriviZo.Framework.Support;
-using PriviZo.Mobile.iPhone.Utility;
 
 namespace PriviZo.Mobile.iPhone
 {

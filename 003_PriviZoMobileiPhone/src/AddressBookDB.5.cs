@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
-using PriviZo.NdFunctions;
-using PriviZo.Utility;
-using PriviZo.ndSQLite;
-using PriviZo.Mobile.WtDB;
 
 #if ANDROID_STYLE
 #else
 using System.Windows.Forms;
 using System.Drawing;
-using iPhone;
 #endif
 using System.Data.SQLite;
 

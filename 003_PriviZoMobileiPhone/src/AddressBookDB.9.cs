@@ -4,7 +4,6 @@ using System.Data;
 using PriviZo.SDK.Utility;
 using System.IO;
 using System.Data.SQLite;
-using ndFunctions;
 namespace PriviZo.Mobile.iPhone
 {
     public sealed partial class AddressBookDB : IDisposable

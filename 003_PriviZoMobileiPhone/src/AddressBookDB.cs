@@ -12,8 +12,6 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using PriviZo.Mobile.iPhone1x;
 using System.Xml.Serialization;
-using PriviZo.SDK.Utility.Serialize;
-using PriviZo.SDK.DataStruct;
 
 namespace PriviZo.Mobile.iPhone
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ndSQLite;
 using System.Data.SQLite;
 
 using System.Drawing;

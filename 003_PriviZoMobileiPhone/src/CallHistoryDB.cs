@@ -4,6 +4,7 @@ using System.Data.SQLite;
 using System.Collections.Generic;
 
 using PriviZo.SDK.Utility;
+using static PriviZo.SDK.Utility.FunctionClass;
 namespace PriviZo.Mobile.iPhone
 {
 	#region class CallHistoryDB{...}
@@ -491,8 +492,8 @@ namespace PriviZo.Mobile.iPhone
         #region private method
         private string GetCallMan(string phoneNumber)
         {
-            // The address book is loaded on first use, while its state is still Nothing.
-            if (AddressBookDB.GetInstance(iphone).CurrentState == DBState.Nothing)
+            // The address book is loaded on first use, while its state is still Disable.
+            if (AddressBookDB.GetInstance(iphone).CurrentState == DBStates.Disable)
             {
                 AddressBookDB.GetInstance(iphone).ReloadContact();
             }
@@ -500,7 +501,7 @@ namespace PriviZo.Mobile.iPhone
         }
         private string GetCallMan(int personID)
         {
-            if (AddressBookDB.GetInstance(iphone).CurrentState == DBState.Nothing)
+            if (AddressBookDB.GetInstance(iphone).CurrentState == DBStates.Disable)
             {
                 AddressBookDB.GetInstance(iphone).ReloadContact();
             }

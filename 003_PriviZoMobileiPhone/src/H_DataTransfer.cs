@@ -4,11 +4,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
 
-using ndUtility;
-using ndSQLite;
-using ndFunctions;
 using System.Security;
-using ndUtility.Data;
 
 namespace PriviZo.Mobile.iPhone
 {

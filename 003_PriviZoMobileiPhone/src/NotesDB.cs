@@ -5,6 +5,7 @@ using System.IO;
 using System.Data.SQLite;
 
 using PriviZo.SDK.Utility;
+using static PriviZo.SDK.Utility.FunctionClass;
 using PriviZo.Mobile.iPhone.Properties;
 
 
@@ -243,7 +244,7 @@ namespace PriviZo.Mobile.iPhone
                 int rowid = -1;
                 //find current max rowid
                 cmd = "select max(rowid) as id from [note]  order by rowid;";
-                IDataReader rdr = SQLiteClass.ExecuteReader(cmd, this.notesConn, out error);
+                IDataReader rdr = SQLiteClass.ExecuteReader(cmd, this.notesConn, ref error);
                 if (rdr != null)
                 {
                     if (rdr.Read())
@@ -280,7 +281,7 @@ namespace PriviZo.Mobile.iPhone
                         cmd = string.Format(cmd, SQLiteClass.ReplaceSQL(title), SQLiteClass.ReplaceSQL(summary), Common.GetPhoneTime(DateTime.Now, DateTime.Parse("2001-01-01 08:00")));
                     }
 
-                    SQLiteClass.ExecuteNoneQuery(cmd, this.notesConn, null, null, out error);
+                    SQLiteClass.ExecuteNoneQuery(cmd, this.notesConn, null, null, ref error);
 
                     // The body is written only if inserting the note reported no error.
                     if (string.IsNullOrEmpty(error))
@@ -289,7 +290,7 @@ namespace PriviZo.Mobile.iPhone
                         // one body row per note. The body uses the computed rowid in every branch.
                         cmd = "delete from [note_bodies] where note_id={0};insert into [note_bodies](note_id,data) values({0},'{1}')";
                         cmd = string.Format(cmd, rowid, SQLiteClass.ReplaceSQL(data));
-                        SQLiteClass.ExecuteNoneQuery(cmd, this.notesConn, null, null, out error);
+                        SQLiteClass.ExecuteNoneQuery(cmd, this.notesConn, null, null, ref error);
                     }
                 }
 
@@ -344,14 +345,14 @@ namespace PriviZo.Mobile.iPhone
                     if (this.iphone.VersionNumber >= 300)
                     {
                         cmd += " modification_date = " + Common.GetPhoneTime(DateTime.Now, DateTime.Parse("2001-01-01 08:00")) + " where ROWID = " + rowid;
-                        SQLiteClass.ExecuteNoneQuery(cmd, this.notesConn, null, null, out error);
+                        SQLiteClass.ExecuteNoneQuery(cmd, this.notesConn, null, null, ref error);
                     }
                     else
                     {
                         // Below 300 creation_date is overwritten as the change time. This matches
                         // GetNotes, which sorts by creation_date there.
                         cmd += " creation_date = " + Common.GetPhoneTime(DateTime.Now, DateTime.Parse("2001-01-01 08:00")) + " where ROWID = " + rowid;
-                        SQLiteClass.ExecuteNoneQuery(cmd, this.notesConn, null, null, out error);
+                        SQLiteClass.ExecuteNoneQuery(cmd, this.notesConn, null, null, ref error);
                     }
                 }
 
@@ -359,7 +360,7 @@ namespace PriviZo.Mobile.iPhone
                 {
                     // This only updates an existing body row and never inserts one.
                     cmd = "update [note_bodies] set data = '" + SQLiteClass.ReplaceSQL(data) + "' where note_id = " + rowid;
-                    SQLiteClass.ExecuteNoneQuery(cmd, this.notesConn, null, null, out error);
+                    SQLiteClass.ExecuteNoneQuery(cmd, this.notesConn, null, null, ref error);
                 }
 
                 // True unless an exception is thrown. The error strings are not checked.
@@ -388,7 +389,7 @@ namespace PriviZo.Mobile.iPhone
 
                 // Renaming does not change either date.
                 string cmd = "update [note] set title = '{0}'where ROWID = {1}";
-                SQLiteClass.ExecuteNoneQuery(string.Format(cmd, (SQLiteClass.ReplaceSQL(title)), rowid), this.notesConn, null, null, out error);
+                SQLiteClass.ExecuteNoneQuery(string.Format(cmd, (SQLiteClass.ReplaceSQL(title)), rowid), this.notesConn, null, null, ref error);
 
                 result = true;
             }
@@ -432,7 +433,7 @@ namespace PriviZo.Mobile.iPhone
                 string error = "";
                 // Bodies are deleted before their notes, in one command.
                 string sql = "Delete From [note_bodies] where note_id in " + ids + ";Delete From [Note] where ROWID in " + ids;
-                SQLiteClass.ExecuteNoneQuery(sql, this.notesConn, null, null, out error);
+                SQLiteClass.ExecuteNoneQuery(sql, this.notesConn, null, null, ref error);
                 if (!string.IsNullOrEmpty(error))
                 {
                     //delete failed
@@ -512,7 +513,7 @@ namespace PriviZo.Mobile.iPhone
                 string sql = "SELECT ROWID, title, summary, creation_date FROM [Note] ORDER BY creation_date DESC";
 
 
-                rdr = SQLiteClass.ExecuteReader(sql, this.notesConn, out error);
+                rdr = SQLiteClass.ExecuteReader(sql, this.notesConn, ref error);
                 if (rdr != null)
                 {
                     while (rdr.Read())
@@ -579,7 +580,7 @@ namespace PriviZo.Mobile.iPhone
                 string sql = "SELECT [Note].ROWID, title, summary, creation_date, data FROM [Note] left join [note_bodies] on [Note].ROWID = [note_bodies].note_id where [Note].title like '%" + safeKey + "%' or [note_bodies].data like '%" + safeKey + "%' ORDER BY creation_date DESC";
 
 
-                rdr = SQLiteClass.ExecuteReader(sql, this.notesConn, out error);
+                rdr = SQLiteClass.ExecuteReader(sql, this.notesConn, ref error);
                 if (rdr != null)
                 {
                     while (rdr.Read())
@@ -638,7 +639,7 @@ namespace PriviZo.Mobile.iPhone
                 string cmd = sql;
 
 
-                rdr = SQLiteClass.ExecuteReader(cmd, this.notesConn, out error);
+                rdr = SQLiteClass.ExecuteReader(cmd, this.notesConn, ref error);
                 if (rdr != null)
                 {
                     while (rdr.Read())
@@ -771,14 +772,14 @@ namespace PriviZo.Mobile.iPhone
 
                     // The left join puts the body columns, note_id and data, in the same table as
                     // the note columns.
-                    DataTable dt = SQLiteClass.ExecuteSQL("select * from [Note] left join [note_bodies] on [Note].ROWID = [note_bodies].note_id", conn, out error);
+                    DataTable dt = SQLiteClass.ExecuteSQL("select * from [Note] left join [note_bodies] on [Note].ROWID = [note_bodies].note_id", conn, ref error);
                     if (dt != null && dt.Rows.Count > 0)
                     {
                         string cmd = "select max(rowid) as id from [note]  order by rowid;";
                         // Stays 1 if the device copy gives no usable max rowid. Otherwise it is
                         // the next free rowid, passed to CheckField below.
                         int id = 1;
-                        DataTable dtIDS = SQLiteClass.ExecuteSQL(cmd, this.notesConn, out error);
+                        DataTable dtIDS = SQLiteClass.ExecuteSQL(cmd, this.notesConn, ref error);
                         if (dtIDS != null && dtIDS.Rows.Count == 1)
                         {
                             try
@@ -825,7 +826,7 @@ namespace PriviZo.Mobile.iPhone
                             {
                                 // The callback runs before each row with a 1-based index. On
                                 // cancel the current row is not inserted.
-                                callback(total, index, String.Empty, out cancel);
+                                callback(total, index, String.Empty, ref cancel);
                             }
                             if (cancel)
                             {

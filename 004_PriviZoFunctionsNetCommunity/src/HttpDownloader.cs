@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
-using PriviZo.SDK.Forms;
 using PriviZo.SDK.Utility;
 
 namespace PriviZo.Functions.NetCommunity

@@ -14,7 +14,6 @@ using PriviZo.SDK.NetServices;
 using PriviZo.SDK.Utility;
 using PriviZo.Windows.Forms;
 using PriviZo.Mobile.iPhone;
-using PriviZo.Mobile.iPhone.DB;
 
 namespace PriviZo.Functions.NetCommunity
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Data.SQLite;
 
-using ndUtility.Data;
 
 
 namespace PriviZo.Mobile.iPhone1x
