@@ -1165,7 +1165,6 @@ namespace PriviZo.Mobile.iPhone
                 // file already there. The tables are then built by CreateDB for the given version.
                 SQLiteConnection.CreateFile(path);
                 SQLiteConnection conn = SQLiteDalsaRio.GetSQLiteConnection("Data Source=" + path + ";Version=3");
-                conn.Open();
                 bool flag = CreateDB(conn, iphoneVersion);
                 conn.Close();
                 return flag;

@@ -188,7 +188,7 @@ namespace PriviZo.Mobile.iPhone
 
         private AddressBookDB(iPhoneInterface iphone)
         {
-            this.currentState = DBStates.Disable;
+            this.currentState = DBStates.Unknown;
             PriviZo.SDK.Utility.Folder.CheckFolder();
             this.iphone = iphone;
             this.ReloadContact(false);

@@ -492,8 +492,8 @@ namespace PriviZo.Mobile.iPhone
         #region private method
         private string GetCallMan(string phoneNumber)
         {
-            // The address book is loaded on first use, while its state is still Disable.
-            if (AddressBookDB.GetInstance(iphone).CurrentState == DBStates.Disable)
+            // The address book is loaded on first use, while its state is still Unknown.
+            if (AddressBookDB.GetInstance(iphone).CurrentState == DBStates.Unknown)
             {
                 AddressBookDB.GetInstance(iphone).ReloadContact();
             }
@@ -501,7 +501,7 @@ namespace PriviZo.Mobile.iPhone
         }
         private string GetCallMan(int personID)
         {
-            if (AddressBookDB.GetInstance(iphone).CurrentState == DBStates.Disable)
+            if (AddressBookDB.GetInstance(iphone).CurrentState == DBStates.Unknown)
             {
                 AddressBookDB.GetInstance(iphone).ReloadContact();
             }

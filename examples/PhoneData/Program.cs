@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using PriviZo.Mobile.iPhone;
+
+namespace PhoneData
+{
+    /// <summary>
+    /// The phone data library's example: lists the contacts of the phone folder named by
+    /// PRIVIZO_IPHONE with their numbers.
+    /// </summary>
+    internal static class Program
+    {
+        private static int Main()
+        {
+            iPhoneInterface iphone = new iPhoneInterface();
+            if (!iphone.IsConnected)
+            {
+                Console.WriteLine("No phone: set PRIVIZO_IPHONE to a phone folder.");
+                return 1;
+            }
+
+            AddressBookDB addressBook = AddressBookDB.GetInstance(iphone);
+            foreach (KeyValuePair<int, string> person in addressBook.GetPersonName(1, false))
+            {
+                Console.WriteLine("{0}\t{1}", person.Value, string.Join(", ", addressBook.GetPhoneNumber(person.Key).ToArray()));
+            }
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.Drawing;
+using System.IO;
+using PriviZo.Mobile.iPhone;
+using PriviZo.SDK.Utility;
+using Xunit;
+
+namespace Backend.Tests
+{
+    [Collection("phone")]
+    public class AddressBookTests
+    {
+        private readonly Phone phone;
+        private readonly AddressBookDB book;
+
+        public AddressBookTests(Phone phone)
+        {
+            this.phone = phone;
+            book = AddressBookDB.GetInstance(phone.Device);
+        }
+
+        private static ContactPerson Person(string first, string last, string number)
+        {
+            ContactPerson person = new ContactPerson { FirstName = first, LastName = last, Organization = "Acme" };
+            person.PropertyList.Add(new PropertyDTO { Property = PropertyTypes.PhoneNumber, Label = 1, Value = number });
+            return person;
+        }
+
+        [Fact]
+        public void APhoneWithoutAnAddressBookGetsOne()
+        {
+            Assert.Equal(DBStates.Enable, book.CurrentState);
+            Assert.True(File.Exists(phone.Local(phone.Device.CommonPath.AddressBook_DB)));
+            Assert.True(File.Exists(phone.Local(phone.Device.CommonPath.AddressImages_DB)));
+            Assert.Contains("chown 501 " + phone.Device.CommonPath.AddressBook_DB, phone.Log);
+        }
+
+        [Fact]
+        public void AContactIsAddedReadEditedAndDeleted()
+        {
+            ContactPerson person = Person("Ann", "Lee", "139-1234-0001");
+            person.PropertyList.Add(new PropertyDTO { Property = (PropertyTypes)4, Label = 2, Value = "ann@example.com" });
+            person.PropertyList.Add(new PropertyDTO { Property = PropertyTypes.Address, Label = 2, Value = new AddressDTO { City = "Austin", Street = "Main St", Zip = "78701" } });
+            person.Photo = new Photo { Format = PhotoFormats.MEDIUM, Data = new Bitmap(32, 32) };
+            Assert.True(book.AddPerson(person));
+            Assert.True(person.ID > 0);
+
+            ContactPerson read = book.GetPersonDTO(person.ID, true, false);
+            Assert.Equal("Ann", read.FirstName);
+            Assert.Contains(read.PropertyList, p => p.Property == PropertyTypes.PhoneNumber && (string)p.Value == "139-1234-0001");
+            Assert.Contains(read.PropertyList, p => p.Value is AddressDTO && ((AddressDTO)p.Value).City == "Austin");
+            Assert.Equal("Lee Ann", book.GetPersonName(person.ID));
+            Assert.Equal("Lee Ann", book.GetPersonName("13912340001"));
+            Assert.Contains("139-1234-0001", book.GetPhoneNumber(person.ID));
+
+            read.FirstName = "Anna";
+            Assert.True(book.EditPerson(read));
+            Assert.Equal("Lee Anna", book.GetPersonName(person.ID));
+
+            Assert.True(book.DeletePerson(read));
+            Assert.Null(book.GetPersonDTO(person.ID, false, false));
+        }
+
+        [Fact]
+        public void AContactWithoutANameShowsItsFallback()
+        {
+            ContactPerson person = new ContactPerson { Organization = "Corner Shop" };
+            Assert.True(book.AddPerson(person));
+            string err = string.Empty;
+            DataTable row = book.ExecuteQuery("select CompositeNameFallback from ABPerson where ROWID = " + person.ID);
+            Assert.Equal("Corner Shop", row.Rows[0][0]);
+            Assert.True(book.DeletePerson(person));
+        }
+
+        [Fact]
+        public void GroupsHoldPeople()
+        {
+            ContactPerson person = Person("Bo", "Wu", "13900000002");
+            Assert.True(book.AddPerson(person));
+            int group = book.AddGroup("Friends");
+            Assert.True(group > 0);
+            Assert.True(book.EditGroup(group, "Old friends"));
+            Assert.Equal("Old friends", book.GetGroupName(group));
+            Assert.True(book.AddPersonToGroup(group, 0, person.ID));
+            Assert.Equal(1, book.GetContactCountByGroupId(group));
+            Assert.Contains(person.ID, book.GetPersonFromGroup(group));
+            Assert.True(book.RemovePersonFromGroup(group, person.ID));
+            Assert.Empty(book.GetPersonFromGroup(group));
+            Assert.True(book.DeleteGroup(group));
+            Assert.False(book.GetAllGroups().ContainsKey(group));
+            book.DeletePerson(person);
+        }
+
+        [Fact]
+        public void ContactsAreFound()
+        {
+            ContactPerson person = Person("Cai", "Zhou", "13900000003");
+            Assert.True(book.AddPerson(person));
+            Assert.Contains(person.ID, book.SearchPerson("Zhou"));
+            Assert.Contains(person.ID, book.SreachPerson("Cai", string.Empty, "Zhou"));
+            Assert.Contains(book.GetSimilar(Person("Cai", "Zhou", "13900000003"), false, false), p => p.ID == person.ID);
+            book.DeletePerson(person);
+        }
+
+        [Fact]
+        public void ExportedContactsComeBackAndDuplicatesAskWhatToDo()
+        {
+            ContactPerson person = Person("Dan", "Ma", "13900000004");
+            Assert.True(book.AddPerson(person));
+            string file = Path.GetTempFileName();
+            Assert.True(book.ExportContacts(file, false, new List<ContactPerson> { book.GetPersonDTO(person.ID, false, false) }));
+            List<ContactPerson> back = book.DeserializeContact(file);
+            Assert.Single(back);
+
+            int conflicts = 0;
+            EventHandler<DataConflictEventArgs> skip = delegate (object sender, DataConflictEventArgs e) { conflicts++; e.HandleType = ConflictHandleType.SkipOne; };
+            book.DataConflict += skip;
+            int ok, failed;
+            Assert.True(book.ImportContacts(back, out ok, out failed, null));
+            book.DataConflict -= skip;
+            Assert.Equal(1, conflicts);
+            Assert.Single(book.SreachPerson("Dan", string.Empty, "Ma"));
+
+            book.DeletePerson(person);
+            Assert.True(book.ImportContacts(back, out ok, out failed, null));
+            Assert.Single(book.SreachPerson("Dan", string.Empty, "Ma"));
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void CustomLabelsAreAddedListedAndDeleted()
+        {
+            Assert.True(book.InsertLabel("Cottage") > 0);
+            Assert.Contains("Cottage", book.GetCustomLabel());
+            Assert.True(book.DeleteLabel("Cottage"));
+            Assert.DoesNotContain("Cottage", book.GetCustomLabel());
+        }
+
+        [Fact]
+        public void ThePinyinPatchInstallsAndUninstalls()
+        {
+            Assert.False(book.IsPatched());
+            Assert.True(book.Patch_Install(phone.Device.Version, "1.0"));
+            Assert.True(book.IsPatched());
+            string version;
+            Assert.True(book.CheckPinyinVersion(out version));
+            Assert.Equal("1.0", version);
+            Assert.True(book.Patch_UnInstall(phone.Device.Version));
+            Assert.False(book.IsPatched());
+        }
+
+        [Fact]
+        public void SyncPutsBothDatabasesOnThePhone()
+        {
+            ContactPerson person = Person("Eve", "Sun", "13900000005");
+            Assert.True(book.AddPerson(person));
+            Assert.True(book.Sync());
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + phone.Local(phone.Device.CommonPath.AddressBook_DB) + ";Version=3"))
+            {
+                conn.Open();
+                string err = string.Empty;
+                Assert.True(SQLiteClass.CheckHasData("select * from ABPerson where First = 'Eve'", conn, ref err));
+            }
+            book.DeletePerson(person);
+        }
+
+        [Fact]
+        public void A1xDatabaseHasTheOldLayout()
+        {
+            string old = Path.GetTempFileName(), current = Path.GetTempFileName();
+            Assert.True(book.CreateAddressBoodDBFile(old, "1.1.3"));
+            Assert.True(book.CreateAddressBoodDBFile(current, "3.1"));
+            Assert.NotEqual(Columns(old, "ABPerson"), Columns(current, "ABPerson"));
+            Assert.DoesNotContain("StoreID", Columns(old, "ABPerson"));
+            Assert.Contains("StoreID", Columns(current, "ABPerson"));
+        }
+
+        private static string Columns(string file, string table)
+        {
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + file + ";Version=3"))
+            {
+                conn.Open();
+                string err = string.Empty;
+                List<string> names = new List<string>();
+                foreach (DataRow row in SQLiteClass.ExecuteSQL("pragma table_info(" + table + ")", conn, ref err).Rows)
+                {
+                    names.Add(row["name"].ToString());
+                }
+                return string.Join(",", names.ToArray());
+            }
+        }
+    }
+}
