@@ -547,7 +547,8 @@ namespace PriviZo.Mobile.iPhone
         {
             // The table is dropped first, so running this on an existing file leaves an empty call
             // table. The triggers only add the durations of newly inserted calls into the timer_*
-            // rows of _SqliteDatabaseProperties; a call with flags bit 0 set counts as outgoing,
+            // rows of _SqliteDatabaseProperties, which is made here with those rows at 0; a call
+            // with flags bit 0 set counts as outgoing,
             // and one with it clear counts as incoming.
             string strSql = @"
 							Drop Table IF Exists [call];
@@ -561,6 +562,9 @@ namespace PriviZo.Mobile.iPhone
 							);
 
 							CREATE INDEX date_index on call(date);
+
+							CREATE TABLE _SqliteDatabaseProperties (key TEXT, value TEXT, UNIQUE(key));
+							INSERT INTO _SqliteDatabaseProperties (key, value) SELECT 'timer_last', '0' UNION SELECT 'timer_outgoing', '0' UNION SELECT 'timer_incoming', '0' UNION SELECT 'timer_all', '0' UNION SELECT 'timer_lifetime', '0';
 
 							CREATE TRIGGER timer_last_trigger INSERT ON call WHEN (NEW.duration != 0) BEGIN UPDATE _SqliteDatabaseProperties SET value = NEW.duration WHERE key = 'timer_last'; END;
 							CREATE TRIGGER timer_outgoing_trigger INSERT ON call WHEN (NEW.flags & (1 << 0) == 1) BEGIN UPDATE _SqliteDatabaseProperties SET value = (SELECT NEW.duration + (SELECT value FROM _SqliteDatabaseProperties WHERE key = 'timer_outgoing')) WHERE key = 'timer_outgoing'; END;

@@ -1225,8 +1225,8 @@ CREATE  INDEX [message_group_index] On [message] ([group_id] ,[ROWID] );";
         /// <returns></returns>
         public DataTable GetIncomingBox()
         {
-            // Only flags 3 is treated as incoming; every other value counts as outgoing.
-            string sql = "select ROWID,address,date,text,flags from [message] where flags = 3";
+            // flags 3 marks a sent message; every other value (0 unread, 2 read) is received.
+            string sql = "select ROWID,address,date,text,flags from [message] where flags <> 3";
             return GetMessagesBySQL(sql);
         }
         /// <summary>
@@ -1235,7 +1235,7 @@ CREATE  INDEX [message_group_index] On [message] ([group_id] ,[ROWID] );";
         /// <returns></returns>
         public DataTable GetOutcomingBox()
         {
-            string sql = "select ROWID,address,date,text,flags from [message] where flags <> 3";
+            string sql = "select ROWID,address,date,text,flags from [message] where flags = 3";
             return GetMessagesBySQL(sql);
         }
         /// <summary>
@@ -1409,9 +1409,18 @@ CREATE  INDEX [message_group_index] On [message] ([group_id] ,[ROWID] );";
             SQLiteFunction.RegisterFunction(typeof(Read));
         }
 
+        /// <summary>
+        /// read(flags): whether a message has been read; flags 0 marks an unread message, as the
+        /// unread counts of this class take it.
+        /// </summary>
         [SQLiteFunction(Name = "read", Arguments = 1, FuncType = FunctionType.Scalar)]
         private class Read : SQLiteFunction
-        { }
+        {
+            public override object Invoke(object[] args)
+            {
+                return Common.DBConvertTo<long>(args[0], 0) != 0 ? 1 : 0;
+            }
+        }
 
         /// <summary>
         /// completed is passed before it is incremented, so it runs from 0 to total minus 1.

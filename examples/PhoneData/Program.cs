@@ -6,7 +6,7 @@ namespace PhoneData
 {
     /// <summary>
     /// The phone data library's example: lists the contacts of the phone folder named by
-    /// PRIVIZO_IPHONE with their numbers.
+    /// PRIVIZO_IPHONE with their numbers, and counts its messages, notes and calls.
     /// </summary>
     internal static class Program
     {
@@ -24,6 +24,9 @@ namespace PhoneData
             {
                 Console.WriteLine("{0}\t{1}", person.Value, string.Join(", ", addressBook.GetPhoneNumber(person.Key).ToArray()));
             }
+            Console.WriteLine("{0} messages", SmsDB.GetInstance(iphone).Reload() ? SmsDB.GetInstance(iphone).GetMessages().Rows.Count : 0);
+            Console.WriteLine("{0} notes", NotesDB.GetInstance(iphone).Reload() ? NotesDB.GetInstance(iphone).GetNotes().Rows.Count : 0);
+            Console.WriteLine("{0} calls", CallHistoryDB.GetInstance(iphone).Reload() ? CallHistoryDB.GetInstance(iphone).GetCalls().Rows.Count : 0);
             return 0;
         }
     }

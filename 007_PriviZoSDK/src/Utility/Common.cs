@@ -110,13 +110,10 @@ namespace PriviZo.SDK.Utility
             return Guid.NewGuid().ToString("N") + ".tmp";
         }
 
-        /// <summary>A picture read from a file without keeping the file open.</summary>
+        /// <summary>A picture read from a file, with its EXIF properties.</summary>
         public static Image GetImageFormFile(string file)
         {
-            using (MemoryStream stream = new MemoryStream(File.ReadAllBytes(file)))
-            {
-                return new Bitmap(Image.FromStream(stream));
-            }
+            return Image.FromFile(file);
         }
 
         /// <summary>The picture made to fit width x height; with keepRatio its shape is kept.</summary>
