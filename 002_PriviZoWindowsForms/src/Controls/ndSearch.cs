@@ -79,7 +79,7 @@ namespace PriviZo.Windows.Controls
         public string SearchTipText
         {
             get { return tipText; }
-            set { tipText = value ?? string.Empty; if (showingTip || box.Text.Length == 0) { showingTip = false; ShowTip(!box.Focused); } }
+            set { ShowTip(false); tipText = value ?? string.Empty; ShowTip(!box.Focused); }
         }
 
         public bool SearchMore { get { return more.Visible; } set { more.Visible = value; } }
