@@ -40,8 +40,8 @@ namespace PriviZo.Functions.Wallpaper
         private bool triggedBySetWallPaper;
 
         private Dictionary<string, long> systemPicInfo = new Dictionary<string, long>();
-        private string smallWallpaperPath              = Folder.TempFolder + "smallWallpaper\\";
-        private string bigWallpaperPath                = Folder.TempFolder + "bigWallpaper\\";
+        private string smallWallpaperPath              = Folder.TempFolder + "smallWallpaper" + Path.DirectorySeparatorChar;
+        private string bigWallpaperPath                = Folder.TempFolder + "bigWallpaper" + Path.DirectorySeparatorChar;
         private string currentImagePath                = string.Empty;
         private Size thumbnailSize                     = new Size(IMAGESIZE, IMAGESIZE);
         private bool isShowPreviewWaitForm             = true;
@@ -185,7 +185,7 @@ namespace PriviZo.Functions.Wallpaper
             webBrowser.ScriptErrorsSuppressed = true;
 
             //加载日志目录图片
-            mRandomFolder = Folder.TempFolder+"wallpaperRandom\\";
+            mRandomFolder = Folder.TempFolder+"wallpaperRandom" + Path.DirectorySeparatorChar;
             try
             {
                 if (!Directory.Exists(mRandomFolder))
@@ -301,7 +301,7 @@ namespace PriviZo.Functions.Wallpaper
             if (index > -1 && index < imageListWallpaper.Images.Count)
             {
                 ListViewItem lvwItem = new ListViewItem(string.Empty, index);
-                lvwItem.Tag = getBigImageName(filePath.Substring(filePath.LastIndexOf('\\') + 1));
+                lvwItem.Tag = getBigImageName(Path.GetFileName(filePath));
                 lvwWallpaper.Items.Add(lvwItem);
                 if (lvwWallpaper.Items.Count > 0 && !lvwWallpaper.Items[0].Selected)
                 {
@@ -1332,7 +1332,7 @@ namespace PriviZo.Functions.Wallpaper
                 {
                     string mTempFile = Folder.TempFolder + "tempUrl.txt";
                     Http httpTool = new Http();
-                    string cid = GetRequestValue(webBrowser.Url.ToString(), "cid");
+                    string cid = GetRequestValue(Convert.ToString(webBrowser.Url), "cid");
                     if (httpTool.DownLoadFile(string.Format(mGetRandomUrl, cid), mTempFile, false, false).Length > 0)
                     {
                         if (File.Exists(mTempFile))

@@ -12,7 +12,7 @@ namespace PriviZo.Windows.Controls
     public class ndButton : Control, ISupportInitialize
     {
         private Image imageLeave, imageHover, imageDown, iconImage;
-        private string text = string.Empty, split = "0,0,0,0", toolTip = string.Empty;
+        private string split = "0,0,0,0", toolTip = string.Empty;
         private ContentAlignment textAlign = ContentAlignment.MiddleCenter, iconAlign = ContentAlignment.MiddleLeft;
         private Color textColor = Color.Black;
         private Font textFont;
@@ -26,7 +26,8 @@ namespace PriviZo.Windows.Controls
             ndIconHoldPlace = true;
         }
 
-        public string ndText { get { return text; } set { text = value ?? string.Empty; Relayout(); } }
+        /// <summary>The button's text: the same as Text.</summary>
+        public string ndText { get { return Text; } set { Text = value; } }
         public Color ndTextColor { get { return textColor; } set { textColor = value; Invalidate(); } }
         public Font ndTextFont { get { return textFont ?? Font; } set { textFont = value; Relayout(); } }
         public ContentAlignment ndTextAlign { get { return textAlign; } set { textAlign = value; Invalidate(); } }
@@ -58,17 +59,18 @@ namespace PriviZo.Windows.Controls
         {
             if (autoSize)
             {
-                Size textSize = TextRenderer.MeasureText(text, ndTextFont);
+                Size textSize = TextRenderer.MeasureText(Text, ndTextFont);
                 int icon = iconImage != null ? iconImage.Width + 4 : 0;
                 Width = icon + textSize.Width + 12;
             }
             if (ndShowToolTipOnButton)
             {
-                tip.SetToolTip(this, text);
+                tip.SetToolTip(this, Text);
             }
             Invalidate();
         }
 
+        protected override void OnTextChanged(EventArgs e) { Relayout(); base.OnTextChanged(e); }
         protected override void OnMouseEnter(EventArgs e) { hover = true; Invalidate(); base.OnMouseEnter(e); }
         protected override void OnMouseLeave(EventArgs e) { hover = false; down = false; Invalidate(); base.OnMouseLeave(e); }
         protected override void OnMouseDown(MouseEventArgs e) { down = true; Invalidate(); base.OnMouseDown(e); }
@@ -82,14 +84,14 @@ namespace PriviZo.Windows.Controls
             Rectangle content = ClientRectangle;
             if (iconImage != null)
             {
-                Rectangle icon = ndPainter.Align(content, iconImage.Size, text.Length == 0 ? iconAlign : ContentAlignment.MiddleLeft);
+                Rectangle icon = ndPainter.Align(content, iconImage.Size, Text.Length == 0 ? iconAlign : ContentAlignment.MiddleLeft);
                 e.Graphics.DrawImage(iconImage, icon);
-                if (text.Length > 0)
+                if (Text.Length > 0)
                 {
                     content = Rectangle.FromLTRB(icon.Right + 2, content.Top, content.Right, content.Bottom);
                 }
             }
-            TextRenderer.DrawText(e.Graphics, text, ndTextFont, content, Enabled ? textColor : SystemColors.GrayText, ndPainter.Flags(textAlign));
+            TextRenderer.DrawText(e.Graphics, Text, ndTextFont, content, Enabled ? textColor : SystemColors.GrayText, ndPainter.Flags(textAlign));
             base.OnPaint(e);
         }
     }

@@ -27,37 +27,57 @@ namespace PriviZo.Windows.Controls
             SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
         }
 
-        public Image ndBackgroundImage { get { return backgroundImage; } set { backgroundImage = value; Invalidate(); } }
-        public ndSizeMode SizeMode { get { return sizeMode; } set { sizeMode = value; Invalidate(); } }
-        public string ndSplit { get { return split; } set { split = value; Invalidate(); } }
+        public Image ndBackgroundImage { get { return backgroundImage; } set { backgroundImage = value; Render(); } }
+        public ndSizeMode SizeMode { get { return sizeMode; } set { sizeMode = value; Render(); } }
+        public string ndSplit { get { return split; } set { split = value; Render(); } }
 
-        protected override void OnPaintBackground(PaintEventArgs e)
+        protected override void OnResize(EventArgs e)
         {
-            base.OnPaintBackground(e);
-            if (backgroundImage == null)
+            Render();
+            base.OnResize(e);
+        }
+
+        /// <summary>
+        /// Draws the picture as SizeMode says into a background of the panel's size, which
+        /// transparent children show through as well.
+        /// </summary>
+        private void Render()
+        {
+            Image old = BackgroundImage;
+            Bitmap drawn = null;
+            if (backgroundImage != null && ClientSize.Width > 0 && ClientSize.Height > 0)
             {
-                return;
-            }
-            switch (sizeMode)
-            {
-                case ndSizeMode.Normal:
-                    e.Graphics.DrawImage(backgroundImage, new Rectangle(Point.Empty, backgroundImage.Size));
-                    break;
-                case ndSizeMode.Center:
-                    e.Graphics.DrawImage(backgroundImage, ndPainter.Align(ClientRectangle, backgroundImage.Size, ContentAlignment.MiddleCenter));
-                    break;
-                case ndSizeMode.Stretch:
-                    e.Graphics.DrawImage(backgroundImage, ClientRectangle);
-                    break;
-                case ndSizeMode.Repeat:
-                    using (TextureBrush brush = new TextureBrush(backgroundImage))
+                drawn = new Bitmap(ClientSize.Width, ClientSize.Height);
+                using (Graphics g = Graphics.FromImage(drawn))
+                {
+                    Rectangle all = new Rectangle(Point.Empty, ClientSize);
+                    switch (sizeMode)
                     {
-                        e.Graphics.FillRectangle(brush, ClientRectangle);
+                        case ndSizeMode.Normal:
+                            g.DrawImage(backgroundImage, new Rectangle(Point.Empty, backgroundImage.Size));
+                            break;
+                        case ndSizeMode.Center:
+                            g.DrawImage(backgroundImage, ndPainter.Align(all, backgroundImage.Size, ContentAlignment.MiddleCenter));
+                            break;
+                        case ndSizeMode.Stretch:
+                            g.DrawImage(backgroundImage, all);
+                            break;
+                        case ndSizeMode.Repeat:
+                            using (TextureBrush brush = new TextureBrush(backgroundImage))
+                            {
+                                g.FillRectangle(brush, all);
+                            }
+                            break;
+                        case ndSizeMode.Split:
+                            ndPainter.DrawSplit(g, backgroundImage, all, split);
+                            break;
                     }
-                    break;
-                case ndSizeMode.Split:
-                    ndPainter.DrawSplit(e.Graphics, backgroundImage, ClientRectangle, split);
-                    break;
+                }
+            }
+            BackgroundImage = drawn;
+            if (old != null)
+            {
+                old.Dispose();
             }
         }
     }

@@ -15,7 +15,7 @@ namespace PriviZo.Windows.Controls
 
         public ndProgressBar()
         {
-            SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
+            SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
         }
 
         public long Minimum { get { return minimum; } set { minimum = value; Invalidate(); } }
@@ -26,7 +26,6 @@ namespace PriviZo.Windows.Controls
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            e.Graphics.Clear(BackColor);
             Rectangle bounds = new Rectangle(0, 0, Width - 1, Height - 1);
             long range = maximum - minimum;
             if (range > 0)
