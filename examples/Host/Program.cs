@@ -11,7 +11,8 @@ namespace Host
     /// <summary>
     /// The host example: does the suite's part for one function. "Host.exe NAME" creates the phone
     /// and the resources, loads Dlls\NAME.dll, creates its entry with them, opens its window and
-    /// runs until the window closes.
+    /// runs until the window closes. For NetCommunity it also starts the web command watch and
+    /// checks the URL protocol registration, which nothing else in the project does.
     /// </summary>
     internal static class Program
     {
@@ -38,6 +39,14 @@ namespace Host
             }
 
             Form window = entry.Start(null);
+            if (args[0] == "NetCommunity")
+            {
+                // The suite's part for NetCommunity: its web command watch and its URL protocol.
+                object handler = plugin.GetType("PriviZo.Functions.NetCommunity.WebCmdHandler").GetMethod("GetInstance").Invoke(null, new object[] { window, iphone, resources });
+                handler.GetType().GetMethod("StartWatch").Invoke(handler, null);
+                object reg = Activator.CreateInstance(plugin.GetType("PriviZo.Functions.NetCommunity.WebCmdReg"));
+                reg.GetType().GetMethod("CheckWebCmdReg", Type.EmptyTypes).Invoke(reg, null);
+            }
             if (!window.IsDisposed)
             {
                 Application.Run(window);

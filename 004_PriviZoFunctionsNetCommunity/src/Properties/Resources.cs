@@ -298,5 +298,52 @@ namespace PriviZo.Functions.NetCommunity.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        /// <summary>
+        ///   查找类似 (Bitmap) 的 System.Drawing.Bitmap 类型的本地化资源。
+        /// </summary>
+        internal static System.Drawing.Bitmap Item_Default {
+            get {
+                object obj = ResourceManager.GetObject("Item_Default", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   查找类似 (SelectToolStripButton.Image) 的 System.Drawing.Image 类型的本地化资源。
+        /// </summary>
+        internal static System.Drawing.Image ToolStrip_boot_normal {
+            get {
+                object obj = ResourceManager.GetObject("ToolStrip_boot_normal", resourceCulture);
+                return ((System.Drawing.Image)(obj));
+            }
+        }
+
+        internal static System.Drawing.Image ToolStrip_boot_hover
+        {
+            get
+            {
+                object obj = ResourceManager.GetObject("ToolStrip_boot_hover", resourceCulture);
+                return ((System.Drawing.Image)(obj));
+            }
+        }
+
+        internal static System.Drawing.Image ToolStrip_top_normal
+        {
+            get
+            {
+                object obj = ResourceManager.GetObject("ToolStrip_top_normal", resourceCulture);
+                return ((System.Drawing.Image)(obj));
+            }
+        }
+
+        internal static System.Drawing.Image ToolStrip_top_hover
+        {
+            get
+            {
+                object obj = ResourceManager.GetObject("ToolStrip_top_hover", resourceCulture);
+                return ((System.Drawing.Image)(obj));
+            }
+        }
     }
 }
