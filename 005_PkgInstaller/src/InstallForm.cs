@@ -6,6 +6,7 @@ using System.IO;
 using System.Drawing;
 using PriviZo.Mobile.iPhone;
 using PriviZo.SDK.Utility;
+using static PriviZo.SDK.Utility.FunctionClass;
 using System.Text;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
@@ -1149,7 +1150,7 @@ namespace PkgInstaller
 
         #region 功能函数
         //检测包内相对路径解析后是否位于输出文件夹内
-        private static bool IsInsideOutputPath(string relativePath)
+        internal static bool IsInsideOutputPath(string relativePath)
         {
             string outputPath = PublicModule.g_OutputPath;
             string baseDir = Path.GetFullPath(string.IsNullOrEmpty(outputPath) ? "." : outputPath);

@@ -47,10 +47,10 @@ namespace PkgInstaller {
         }
         
         /// <summary>
-        /// The "N" format gives 32 hex digits with no hyphens. The trailing backslash lets callers
+        /// The "N" format gives 32 hex digits with no hyphens. The trailing separator lets callers
         /// append file names directly.
         /// </summary>
-        public static string g_OutputPath = (PriviZo.SDK.Utility.Folder.TempFolder + System.Guid.NewGuid().ToString("N") + "\\");
+        public static string g_OutputPath = (PriviZo.SDK.Utility.Folder.TempFolder + System.Guid.NewGuid().ToString("N") + System.IO.Path.DirectorySeparatorChar);
         
         internal static enmSoftType GetSoftType(string softFile) {
             enmSoftType t = enmSoftType.Pxl;

@@ -15,7 +15,7 @@ namespace PkgInstaller.My {
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public MyApplication() : 
-                base(global::Microsoft.VisualBasic.ApplicationServices.AuthenticationMode.Windows) {
+                base() {
         }
 
         #endregion

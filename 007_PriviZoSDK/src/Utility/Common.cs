@@ -113,7 +113,16 @@ namespace PriviZo.SDK.Utility
         /// <summary>A picture read from a file, with its EXIF properties.</summary>
         public static Image GetImageFormFile(string file)
         {
-            return Image.FromFile(file);
+            return Image.FromFile(NativePath(file));
+        }
+
+        /// <summary>
+        /// A path as the picture library takes it: the '\' that the suite joins paths with is this
+        /// system's separator (MONO_IOMAP maps it for files, not for pictures).
+        /// </summary>
+        public static string NativePath(string path)
+        {
+            return path.Replace('\\', Path.DirectorySeparatorChar);
         }
 
         /// <summary>The picture made to fit width x height; with keepRatio its shape is kept.</summary>

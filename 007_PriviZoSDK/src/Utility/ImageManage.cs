@@ -20,7 +20,7 @@ namespace PriviZo.SDK.Utility
                     g.Clear(Color.White);
                     g.DrawImage(image, 0, 0, image.Width, image.Height);
                 }
-                flat.Save(jpgFile, ImageFormat.Jpeg);
+                flat.Save(Common.NativePath(jpgFile), ImageFormat.Jpeg);
             }
             return true;
         }

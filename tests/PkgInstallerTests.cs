@@ -1,0 +1,122 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Backend.Tests
+{
+    [Collection("phone")]
+    public class PkgInstallerTests
+    {
+        private const BindingFlags Inside = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        private readonly Phone phone;
+
+        public PkgInstallerTests(Phone phone)
+        {
+            this.phone = phone;
+        }
+
+        private static string Package(string firmware)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pxl");
+            using (ZipArchive zip = ZipFile.Open(file, ZipArchiveMode.Create))
+            {
+                using (StreamWriter plist = new StreamWriter(zip.CreateEntry("PxlPkg.plist").Open()))
+                {
+                    plist.Write("<?xml version=\"1.0\"?><plist version=\"1.0\"><dict><key>CFBundleIdentifier</key><string>com.example.pad</string><key>RDPxlPackageName</key><string>Pad</string><key>RDPxlPackageVersion</key><string>1.0</string><key>RDPxlPackageFireware</key><string>" + firmware + "</string></dict></plist>");
+                }
+                using (StreamWriter app = new StreamWriter(zip.CreateEntry("Pad.app/Pad").Open()))
+                {
+                    app.Write("program");
+                }
+            }
+            return file;
+        }
+
+        private bool Run(string method, string package)
+        {
+            using (Form form = (Form)Activator.CreateInstance(typeof(PkgInstaller.InstallForm)))
+            {
+                form.GetType().GetField("ndMobile", Inside).SetValue(form, phone.Device);
+                return (bool)form.GetType().GetMethod(method, Inside).Invoke(form, new object[] { package });
+            }
+        }
+
+        [Fact]
+        public void APxlIsUploadedPickedUpAndTheHomeScreenRefreshed()
+        {
+            string log = phone.Log;
+            string package = Package("3.0,3.1");
+            Assert.True(Run("InstallPxl", package));
+            Assert.Equal(new FileInfo(package).Length, new FileInfo(phone.Local("/private/var/root/Media/PXL/Dropoff/ndapp.pxl")).Length);
+            string added = phone.Log.Substring(log.Length);
+            Assert.Contains("pickup /private/var/root/Media/PXL/Dropoff/PxlPickup", added);
+            Assert.Contains("<string>install</string>", added);
+            Assert.Contains("notifysb 60", added);
+
+            Assert.True(Run("UnInstallPxl", package));
+            Assert.Contains("<string>com.example.pad</string>", phone.Log.Substring(log.Length));
+        }
+
+        [Fact]
+        public void AnotherFirmwareAsksAndNoStopsTheInstall()
+        {
+            string log = phone.Log;
+            using (Dialogs dialogs = new Dialogs().Answer("MessageBoxForm", DialogResult.No))
+            {
+                Assert.False(Run("InstallPxl", Package("2.0")));
+                Assert.Single(dialogs.Seen);
+            }
+            Assert.DoesNotContain("pickup", phone.Log.Substring(log.Length));
+        }
+
+        [Fact]
+        public void ADebIsInstalledFromFirmware2On()
+        {
+            string deb = Path.GetTempFileName() + ".deb";
+            File.WriteAllText(deb, "!<arch>\n");
+            string log = phone.Log;
+            Assert.True(Run("InstallDeb", deb));
+            Assert.Contains("pickup /private/var/root/Media/ndDaemon/deb/debpickup: install\tndapp.deb", phone.Log.Substring(log.Length));
+
+            string ini = Path.Combine(phone.Folder, "device.ini");
+            string device = File.ReadAllText(ini);
+            File.WriteAllText(ini, device.Replace("Version=3.1", "Version=1.1.3"));
+            try
+            {
+                log = phone.Log;
+                using (Dialogs dialogs = new Dialogs().Answer("MessageBoxForm", DialogResult.OK))
+                {
+                    Assert.False(Run("InstallDeb", deb));
+                    Assert.Single(dialogs.Seen);
+                }
+                Assert.Equal(log, phone.Log);
+            }
+            finally
+            {
+                File.WriteAllText(ini, device);
+            }
+        }
+
+        [Fact]
+        public void RegisterAndClearTheFileTypes()
+        {
+            using (Form form = (Form)Activator.CreateInstance(typeof(PkgInstaller.InstallForm)))
+            {
+                form.GetType().GetMethod("RegisterPxlFile", Inside).Invoke(form, new object[] { false });
+                using (RegistryKey command = Registry.ClassesRoot.OpenSubKey("PxlPackage File\\shell\\install\\command"))
+                {
+                    Assert.EndsWith(" /install %1", (string)command.GetValue(""));
+                }
+                Assert.Equal("DebPackage File", Registry.ClassesRoot.OpenSubKey(".deb").GetValue(""));
+                form.GetType().GetMethod("ClearRegisterPxlFile", Inside).Invoke(form, null);
+                Assert.Null(Registry.ClassesRoot.OpenSubKey("PxlPackage File"));
+                Assert.Null(Registry.ClassesRoot.OpenSubKey(".deb"));
+                Assert.Null(Registry.ClassesRoot.OpenSubKey(".pxl"));
+            }
+        }
+    }
+}
