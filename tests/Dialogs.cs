@@ -7,7 +7,7 @@ namespace Backend.Tests
 {
     /// <summary>
     /// Answers the dialogs that a call opens, as a user would: each dialog whose type name is a
-    /// key gets the next of its answers (a MessageBox is "MessageBoxForm").
+    /// key gets the next of its answers (a MessageBox is "MessageBoxForm"), on whichever thread it runs.
     /// </summary>
     public sealed class Dialogs : IDisposable
     {
@@ -31,7 +31,8 @@ namespace Backend.Tests
                     if (form.Modal && form.Visible && answers.TryGetValue(form.GetType().Name, out queue) && queue.Count > 0)
                     {
                         Seen.Add(form.GetType().Name);
-                        form.DialogResult = queue.Dequeue();
+                        DialogResult answer = queue.Dequeue();
+                        form.BeginInvoke((Action)(() => form.DialogResult = answer));
                     }
                 }
             };

@@ -41,7 +41,7 @@ namespace PriviZo.SDK.NetServices
             Login(cookie);
         }
 
-        /// <summary>The web albums: AlbumId, Name, Rating.</summary>
+        /// <summary>The web albums: AlbumId, Name, Rating, AddTime.</summary>
         public DataTable GetPicAlbum()
         {
             return Load().Tables["Album"].Copy();
@@ -55,7 +55,7 @@ namespace PriviZo.SDK.NetServices
             {
                 DataTable albums = data.Tables["Album"];
                 id = albums.Rows.Count + 1;
-                albums.Rows.Add(id.ToString(), name, rating);
+                albums.Rows.Add(id.ToString(), name, rating, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             });
             return id;
         }
@@ -108,7 +108,7 @@ namespace PriviZo.SDK.NetServices
         private static DataSet Load()
         {
             DataSet data = new DataSet("Community");
-            data.Tables.Add(Table("Album", "AlbumId", "Name", "Rating"));
+            data.Tables.Add(Table("Album", "AlbumId", "Name", "Rating", "AddTime"));
             data.Tables.Add(Table("Pic", "albumid", "name", "position", "address", "taglist"));
             data.Tables.Add(Table("Book", "bookid", "Address", "bookname", "CName"));
             data.Tables.Add(Table("DownNovel", "bookid", "session"));

@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using PriviZo.Functions.NetCommunity;
+using PriviZo.SDK.NetServices;
+using PriviZo.SDK.Utility;
+using PriviZo.Windows.Forms;
+using Xunit;
+
+namespace Backend.Tests
+{
+    [Collection("phone")]
+    public class NetCommunityTests
+    {
+        private const BindingFlags Inside = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        private readonly Phone phone;
+
+        public NetCommunityTests(Phone phone)
+        {
+            this.phone = phone;
+            Environment.SetEnvironmentVariable("PRIVIZO_COMMUNITY", Path.Combine(phone.Folder, "community"));
+        }
+
+        private static string FunctionLog
+        {
+            get { string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HostFunctions.log"); return File.Exists(file) ? File.ReadAllText(file) : string.Empty; }
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            DateTime until = DateTime.Now.AddSeconds(10);
+            while (!done() && DateTime.Now < until)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+        }
+
+        [Fact]
+        public void WebCommandsAreDispatchedByTheirCode()
+        {
+            using (Form syncer = new Form())
+            {
+                WebCmdHandler handler = WebCmdHandler.GetInstance(syncer, phone.Device, new ResourceInterface());
+                string before = FunctionLog;
+                handler.UrlHandler("91mobile://?at=23&src=http%3a%2f%2f127.0.0.1%2ftheme.zip&f_id=7/");
+                Assert.Contains("Theme.LoadThemeFromWebToPhone(http://127.0.0.1/theme.zip&f_id=7, True)", FunctionLog.Substring(before.Length));
+                before = FunctionLog;
+                handler.UrlHandler("91mobile://?at=77&src=http%3a%2f%2f127.0.0.1%2ftheme.zip/");
+                Assert.Equal(before, FunctionLog);
+            }
+        }
+
+        [Fact]
+        public void DroppedCommandFilesAreReadOnceAndOldOnesSkipped()
+        {
+            string share = Path.Combine(Path.GetTempPath(), "91Share");
+            Directory.CreateDirectory(share);
+            string fresh = Path.Combine(share, "fresh.i"), old = Path.Combine(share, "old.i");
+            File.WriteAllText(old, "91mobile://?at=23&src=http%3a%2f%2f127.0.0.1%2fold.zip/");
+            File.SetLastWriteTime(old, DateTime.Now.AddMinutes(-30));
+            File.WriteAllText(fresh, "91mobile://?at=23&src=http%3a%2f%2f127.0.0.1%2ffresh.zip/");
+            string before = FunctionLog;
+            using (Form syncer = new Form())
+            {
+                syncer.Show();
+                WebCmdHandler handler = new WebCmdHandler(syncer, phone.Device, new ResourceInterface());
+                handler.StartWatch();
+                Pump(() => !File.Exists(fresh) && !File.Exists(old) && FunctionLog.Length > before.Length);
+                handler.StopWatch();
+            }
+            string added = FunctionLog.Substring(before.Length);
+            Assert.Contains("fresh.zip", added);
+            Assert.DoesNotContain("old.zip", added);
+            Assert.False(File.Exists(fresh) || File.Exists(old));
+        }
+
+        [Fact]
+        public void TheUrlProtocolIsRegisteredAndRemoved()
+        {
+            WebCmdReg reg = new WebCmdReg();
+            Assert.True(reg.RegUrl());
+            Assert.True(reg.CheckIsRegUrl());
+            using (RegistryKey command = Registry.ClassesRoot.OpenSubKey("91mobile\\shell\\open\\command"))
+            {
+                Assert.EndsWith("91Mobile.exe\" \"%1\"", (string)command.GetValue(""));
+            }
+            Assert.Equal(string.Empty, Registry.ClassesRoot.OpenSubKey("91mobile").GetValue("URL Protocol"));
+            Assert.True(reg.UnRegUrl());
+            Assert.False(reg.CheckIsRegUrl());
+        }
+
+        [Fact]
+        public void VersionsCompareCharacterByCharacter()
+        {
+            WebCmdReg reg = new WebCmdReg();
+            Assert.Equal(1, reg.CompareVersion("1.0.0.3", "1.0.0.2"));
+            Assert.Equal(-1, reg.CompareVersion("1.0.0.1", "1.0.0.2"));
+            Assert.Equal(0, reg.CompareVersion("1.0.0.2", "1.0.0.2"));
+            Assert.Equal(0, reg.CompareVersion("", "1.0.0.2"));
+        }
+
+        [Fact]
+        public void AnAlbumNeedsAName()
+        {
+            using (Dialogs dialogs = new Dialogs().Answer("MessageBoxForm", DialogResult.OK))
+            using (CreateWebAlbumForm form = new CreateWebAlbumForm(new ResourceInterface()))
+            {
+                form.Show();
+                form.GetType().GetMethod("btn_Ok_Click", Inside).Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.Single(dialogs.Seen);
+                Assert.NotEqual(DialogResult.OK, form.DialogResult);
+            }
+        }
+
+        [Fact]
+        public void PicturesGoUpToTheAlbumsFolderAndAreRecorded()
+        {
+            ServiceHelper service = new ServiceHelper();
+            int album = service.AddPicAlbum("Holiday", 3);
+            string root = Path.Combine(phone.Folder, "ftp");
+            Directory.CreateDirectory(root);
+            int port = SdkTests.FreePort();
+            string picture = Path.Combine(phone.Folder, "beach.png");
+            new System.Drawing.Bitmap(20, 20).Save(picture);
+            using (System.Diagnostics.Process server = FtpServer.Start(root, port))
+            using (Dialogs dialogs = new Dialogs().Answer("MessageBoxForm", DialogResult.OK))
+            {
+                FtpHelper ftp = new FtpHelper();
+                ftp.InitFtpComponent();
+                Assert.True(ftp.Connect("127.0.0.1:" + port, "privizo", "privizo"));
+                string chosen = null;
+                using (ImageCardListForm cards = new ImageCardListForm(service, ftp, delegate (ImageCardListForm f, bool ok, string id) { chosen = id; }, phone.Device, new ResourceInterface()))
+                {
+                    cards.Show();
+                    cards.LoadImage(new List<string> { picture });
+                    ComboBox albums = (ComboBox)cards.GetType().GetField("cbbWebCategory", Inside).GetValue(cards);
+                    albums.SelectedValue = album.ToString();
+                    Assert.True((bool)cards.GetType().GetMethod("DoUpload", Inside).Invoke(cards, null));
+                }
+                server.Kill();
+            }
+            string[] uploaded = Directory.GetFiles(Path.Combine(root, "upload"), "*.png", SearchOption.AllDirectories);
+            Assert.Single(uploaded);
+            string expected = Path.Combine(root, "upload", DateTime.Now.ToString("yyyy-MM-dd"), (album / 100).ToString(), album.ToString());
+            Assert.Equal(expected, Path.GetDirectoryName(uploaded[0]));
+            string data = File.ReadAllText(ServiceHelper.DataFile);
+            Assert.Contains("upload/" + DateTime.Now.ToString("yyyy-MM-dd") + "/" + album / 100 + "/" + album + "/", data);
+        }
+
+        [Fact]
+        public void TheDownloadManagerReportsSuccessAndFailure()
+        {
+            string site = Path.Combine(phone.Folder, "site");
+            Directory.CreateDirectory(site);
+            File.WriteAllText(Path.Combine(site, "book.txt"), "a book");
+            int port = SdkTests.FreePort();
+            using (System.Diagnostics.Process server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebServer.exe") + "\" \"" + site + "\" " + port) { UseShellExecute = false }))
+            using (Dialogs dialogs = new Dialogs().Answer("MessageBoxForm", DialogResult.OK))
+            {
+                Thread.Sleep(1500);
+                DownloadManagerForm manager = DownloadManagerForm.GetInstance(phone.Device, new ResourceInterface());
+                List<DownloadStates> states = new List<DownloadStates>();
+                string saved = Path.Combine(phone.Folder, "book.txt");
+                manager.NewDownload("http://127.0.0.1:" + port + "/book.txt", saved, delegate (DownloadStates state, string src, string path, long time) { states.Add(state); });
+                manager.NewDownload("http://127.0.0.1:" + SdkTests.FreePort() + "/none.txt", saved + ".2", delegate (DownloadStates state, string src, string path, long time) { states.Add(state); });
+                Pump(() => states.Count == 2);
+                server.Kill();
+                Assert.Contains(DownloadStates.Successful, states);
+                Assert.Contains(DownloadStates.Failed, states);
+                Assert.Equal("a book", File.ReadAllText(saved));
+                Assert.False(File.Exists(saved + ".2"));
+                Assert.Single(dialogs.Seen);
+            }
+        }
+    }
+}
