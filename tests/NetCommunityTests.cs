@@ -179,5 +179,37 @@ namespace Backend.Tests
                 Assert.Single(dialogs.Seen);
             }
         }
+
+        [Fact]
+        public void InvitationsGoToTheCheckedContactsGroupedByLetter()
+        {
+            PriviZo.Mobile.iPhone.AddressBookDB book = PriviZo.Mobile.iPhone.AddressBookDB.GetInstance(phone.Device);
+            List<PriviZo.Mobile.iPhone.ContactPerson> people = new List<PriviZo.Mobile.iPhone.ContactPerson>();
+            foreach (string[] who in new[] { new[] { "Wei", "Zhang", "13911110001" }, new[] { "Ann", "Lee", "13911110002" } })
+            {
+                PriviZo.Mobile.iPhone.ContactPerson person = new PriviZo.Mobile.iPhone.ContactPerson { FirstName = who[0], LastName = who[1] };
+                person.PropertyList.Add(new PriviZo.Mobile.iPhone.PropertyDTO { Property = PriviZo.Mobile.iPhone.PropertyTypes.PhoneNumber, Label = 1, Value = who[2] });
+                Assert.True(book.AddPerson(person));
+                people.Add(person);
+            }
+            string sent = Path.Combine(phone.Folder, "sent-sms.txt");
+            int before = File.Exists(sent) ? File.ReadAllLines(sent).Length : 0;
+            using (Dialogs dialogs = new Dialogs().Answer("MessageBoxForm", DialogResult.OK, DialogResult.OK))
+            using (SendMSM form = new SendMSM(phone.Device, new ResourceInterface(), "Bo", "13900000000", "Join us"))
+            {
+                form.Show();
+                ListView contacts = (ListView)form.GetType().GetField("lvw_Contact", Inside).GetValue(form);
+                ListViewItem zhang = contacts.Items.Cast<ListViewItem>().First(i => i.Name == "13911110001");
+                Assert.Equal("Z", zhang.Group.Header.Substring(0, 1));
+                zhang.Checked = true;
+                form.GetType().GetMethod("btn_Send_Click", Inside).Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.Equal(1, (int)form.GetType().GetField("count", Inside).GetValue(form));
+                Assert.Equal(2, dialogs.Seen.Count);
+            }
+            string[] lines = File.ReadAllLines(sent);
+            Assert.Equal(before + 1, lines.Length);
+            Assert.StartsWith("13911110001\tJoin us", lines[lines.Length - 1]);
+            people.ForEach(p => book.DeletePerson(p));
+        }
     }
 }

@@ -4,7 +4,7 @@ namespace PriviZo.Functions.Books
     internal class Books
     {
         public Books(object iphone, object resource) { }
-        public void AddToDownList(string address, string fileName, int bookId, string author, bool show) { FunctionLog.Write("Books.AddToDownList", address, fileName, bookId, author, show); }
+        public void AddToDownList(string address, string fileName, long bookId, string author, bool show) { FunctionLog.Write("Books.AddToDownList", address, fileName, bookId, author, show); }
     }
 
     internal class AddForm
