@@ -122,5 +122,22 @@ namespace Backend.Tests
                 Assert.Equal(Color.Red.ToArgb(), got.GetPixel(5, 5).ToArgb());
             }
         }
+
+        [Fact]
+        public void TheSitesSmsLinkSendsTheMessageThroughThePhone()
+        {
+            string sent = Path.Combine(phone.Folder, "sent-sms.txt");
+            using (Dialogs dialogs = new Dialogs().Answer("MessageBoxForm", DialogResult.OK))
+            using (Form window = (Form)Activator.CreateInstance(typeof(PriviZo.Functions.Wallpaper.Wallpaper), phone.Device, new ResourceInterface()))
+            {
+                window.Show();
+                WebBrowserNavigatingEventArgs link = new WebBrowserNavigatingEventArgs(new Uri("http://127.0.0.1/sms.aspx?action=sendsms&ServiceNumber=10086&SmsContent=wallpaper"), "");
+                window.GetType().GetMethod("webBrowser_Navigating", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { null, link });
+                Assert.True(link.Cancel);
+                Assert.Single(dialogs.Seen);
+                window.Close();
+            }
+            Assert.EndsWith("10086\twallpaper", File.ReadAllLines(sent).Last());
+        }
     }
 }
