@@ -35,10 +35,10 @@ namespace PriviZo.SDK.NetServices
             IsLogin = !string.IsNullOrEmpty(session);
         }
 
-        /// <summary>Takes the session from the site's login cookie for its domain.</summary>
+        /// <summary>Takes the session from the site's login cookie ("LoginInfo=VALUE") for its domain; an empty value is no login.</summary>
         public void AttachCookie(string cookie, string domain)
         {
-            Login(cookie);
+            Login(cookie.Substring(cookie.IndexOf('=') + 1));
         }
 
         /// <summary>The web albums: AlbumId, Name, Rating, AddTime.</summary>
