@@ -116,7 +116,7 @@ namespace Backend.Tests
                 window.Close();
             }
             string[] saved = Directory.GetFiles(randomFolder);
-            Assert.Single(saved);
+            Assert.Equal("lucky.png", Path.GetFileName(Assert.Single(saved)));
             using (Bitmap got = new Bitmap(saved[0]))
             {
                 Assert.Equal(Color.Red.ToArgb(), got.GetPixel(5, 5).ToArgb());
@@ -131,13 +131,13 @@ namespace Backend.Tests
             using (Form window = (Form)Activator.CreateInstance(typeof(PriviZo.Functions.Wallpaper.Wallpaper), phone.Device, new ResourceInterface()))
             {
                 window.Show();
-                WebBrowserNavigatingEventArgs link = new WebBrowserNavigatingEventArgs(new Uri("http://127.0.0.1/sms.aspx?action=sendsms&ServiceNumber=10086&SmsContent=wallpaper"), "");
+                WebBrowserNavigatingEventArgs link = new WebBrowserNavigatingEventArgs(new Uri("http://127.0.0.1/sms.aspx?action=sendsms&ServiceNumber=10086&SmsContent=Wallpaper%20ABC"), "");
                 window.GetType().GetMethod("webBrowser_Navigating", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { null, link });
                 Assert.True(link.Cancel);
                 Assert.Single(dialogs.Seen);
                 window.Close();
             }
-            Assert.EndsWith("10086\twallpaper", File.ReadAllLines(sent).Last());
+            Assert.EndsWith("10086\tWallpaper ABC", File.ReadAllLines(sent).Last());
         }
     }
 }

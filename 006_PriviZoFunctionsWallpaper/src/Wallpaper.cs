@@ -1591,7 +1591,7 @@ namespace PriviZo.Functions.Wallpaper
                     ndWaitForm frmWait = new ndWaitForm();
                     frmWait.ShowAndSetText(ndResource.Language.GetString("SMS.Label.SendingSMS"));
                     Application.DoEvents();
-                    string tempString = e.Url.ToString().ToLower();
+                    string tempString = e.Url.ToString();
                     try
                     {
                         string queryString = tempString.Substring(tempString.IndexOf("?") + 1);

@@ -119,6 +119,7 @@ namespace PriviZo.Functions.Wallpaper
                     tempFileName += ".png";
 
                     //创建缩略图文件
+                    Folder.CheckFolder();
                     Common2.GetThumbnail(imgWallpaper, new Size(75, 75), (Folder.TempFolder + thumbnailFileName));
                     //创建原始图片文件
                     imgWallpaper.Save((Folder.TempFolder + tempFileName), System.Drawing.Imaging.ImageFormat.Png);

@@ -1,8 +1,10 @@
 // Stand-in for the wallpaper site, which this project does not rebuild: a small web server
 // (HTTP/1.0 over a TcpListener) on 127.0.0.1 that serves the pictures of a folder. "WebServer.exe FOLDER [PORT]" (port 80 by
-// default). A path naming a file gives the file (its query ignored). Controller.ashx?Action=random
-// answers with the address of a picture of the folder picked at random. Any other path gives a
-// page that links each picture with action=preview and action=readfile, as the site's pages do.
+// default). A path naming a file gives the file (its query ignored). Every picture address it hands
+// out carries the picture's pic_id (its file name without extension), as the site's do.
+// Controller.ashx?Action=random answers with the address of a picture of the folder picked at
+// random. Any other path gives a page that links each picture with action=preview and
+// action=readfile, as the site's pages do.
 using System;
 using System.IO;
 using System.Linq;
@@ -69,7 +71,8 @@ namespace WebServer
             string[] pictures = Directory.GetFiles(root, "*", SearchOption.AllDirectories)
                 .Where(f => Pictures.Contains(Path.GetExtension(f).ToLower()))
                 .Select(f => f.Substring(root.Length).TrimStart(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '/'))
-                .OrderBy(f => f).ToArray();
+                .OrderBy(f => f)
+                .Select(f => host + f + "?pic_id=" + Uri.EscapeDataString(Path.GetFileNameWithoutExtension(f))).ToArray();
 
             if (file.StartsWith(root) && File.Exists(file))
             {
@@ -79,14 +82,14 @@ namespace WebServer
 
             if (path.EndsWith("Controller.ashx", StringComparison.OrdinalIgnoreCase) && "random".Equals(query["Action"], StringComparison.OrdinalIgnoreCase))
             {
-                Send(output, "text/plain", Encoding.UTF8.GetBytes(pictures.Length == 0 ? string.Empty : host + pictures[Random.Next(pictures.Length)]));
+                Send(output, "text/plain", Encoding.UTF8.GetBytes(pictures.Length == 0 ? string.Empty : pictures[Random.Next(pictures.Length)]));
             }
             else
             {
                 StringBuilder page = new StringBuilder("<html><body>");
                 foreach (string picture in pictures)
                 {
-                    page.AppendFormat("<p><img src=\"{0}{1}\" width=\"75\"> <a href=\"{0}{1}?action=preview\">preview</a> <a href=\"{0}{1}?action=readfile\">download</a></p>", host, picture);
+                    page.AppendFormat("<p><img src=\"{0}\" width=\"75\"> <a href=\"{0}&action=preview\">preview</a> <a href=\"{0}&action=readfile\">download</a></p>", picture);
                 }
                 Send(output, "text/html", Encoding.UTF8.GetBytes(page.Append("</body></html>").ToString()));
             }

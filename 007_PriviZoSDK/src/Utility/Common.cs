@@ -230,10 +230,16 @@ namespace PriviZo.SDK.Utility
             return match.Success ? match.Groups[2].Value : string.Empty;
         }
 
-        /// <summary>Shows a file in the file manager.</summary>
+        /// <summary>Shows a file's folder in the file manager, where one can be started.</summary>
         public static void OpenExplorer(string file)
         {
-            Process.Start(Path.GetDirectoryName(file));
+            try
+            {
+                Process.Start(Path.GetDirectoryName(file));
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+            }
         }
     }
 }
