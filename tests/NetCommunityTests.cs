@@ -120,6 +120,19 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void TheUploadLinkOpensThePictureDialog()
+        {
+            using (Dialogs dialogs = new Dialogs().Answer("DialogForm", DialogResult.Cancel))
+            using (NetCommunityForm form = new NetCommunityForm(phone.Device, new ResourceInterface()))
+            {
+                WebBrowserNavigatingEventArgs link = new WebBrowserNavigatingEventArgs(new Uri("http://127.0.0.1/pic/list.aspx?action=uploadpic"), "");
+                form.GetType().GetMethod("myBrowser_Navigating", Inside).Invoke(form, new object[] { null, link });
+                Assert.True(link.Cancel);
+                Assert.Equal(new[] { "DialogForm" }, dialogs.Seen);
+            }
+        }
+
+        [Fact]
         public void PicturesGoUpToTheAlbumsFolderAndAreRecorded()
         {
             ServiceHelper service = new ServiceHelper();

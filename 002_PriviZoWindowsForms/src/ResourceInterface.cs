@@ -36,6 +36,12 @@ namespace PriviZo.Windows.Forms
         }
 
         public string LangName { get; private set; }
+
+        /// <summary>The language's name, as the site's addresses carry it.</summary>
+        public override string ToString()
+        {
+            return LangName;
+        }
     }
 
     /// <summary>

@@ -189,7 +189,7 @@ namespace PriviZo.Functions.NetCommunity
         {
             if (!string.IsNullOrEmpty(src))
             {
-                string imagePath = Folder.TempFolder + DateTime.Today.ToString("yyyy-MM-dd") + ".jpg";
+                string imagePath = Folder.TempFolder + DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg";
 
                 if (httpClass.DownLoadFile(src, imagePath))
                 {
@@ -222,7 +222,7 @@ namespace PriviZo.Functions.NetCommunity
         {
             if (!string.IsNullOrEmpty(src))
             {
-                string tempSavePath = Folder.TempFolder + DateTime.Today.ToString("yyyy-MM-dd") + ".jpg";
+                string tempSavePath = Folder.TempFolder + DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg";
 
                 if (httpClass.DownLoadFile(src, tempSavePath))
                 {

@@ -456,7 +456,7 @@ namespace PriviZo.Functions.NetCommunity
         {
             url = HttpUtility.UrlDecode(url);
 
-            string _savePath = DownloadTempFolder + DateTime.Today.ToString("yyyyMMddHHmmss") + ".jpg";
+            string _savePath = DownloadTempFolder + DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg";
             string src = NetUtility.GetQueryValue(url, "src");//文件地址
             if(string.IsNullOrEmpty(src))
                 src = NetUtility.GetQueryValue(url, "fullsrc");//文件地址
@@ -485,7 +485,7 @@ namespace PriviZo.Functions.NetCommunity
         {
             url = HttpUtility.UrlDecode(url);
 
-            string _savePath = DownloadTempFolder + DateTime.Today.ToString("yyyyMMddHHmmss") + ".jpg";
+            string _savePath = DownloadTempFolder + DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg";
             string src = NetUtility.GetQueryValue(url, "src");//文件地址
 
 
