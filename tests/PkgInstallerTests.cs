@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Reflection;
@@ -21,7 +22,7 @@ namespace Backend.Tests
 
         private static string Package(string firmware)
         {
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pxl");
+            string file = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "Packages-" + Guid.NewGuid().ToString("N"))).FullName, "NotePad.pxl");
             using (ZipArchive zip = ZipFile.Open(file, ZipArchiveMode.Create))
             {
                 using (StreamWriter plist = new StreamWriter(zip.CreateEntry("PxlPkg.plist").Open()))
@@ -45,19 +46,33 @@ namespace Backend.Tests
             }
         }
 
+        /// <summary>Runs the installer program as the registered file types do, and waits for it to end.</summary>
+        private static void Program(string action, string package)
+        {
+            using (Process program = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PkgInstaller.exe") + "\" " + action + " \"" + package + "\"") { UseShellExecute = false }))
+            {
+                bool ended = program.WaitForExit(30000);
+                if (!ended)
+                {
+                    program.Kill();
+                }
+                Assert.True(ended);
+            }
+        }
+
         [Fact]
         public void APxlIsUploadedPickedUpAndTheHomeScreenRefreshed()
         {
             string log = phone.Log;
             string package = Package("3.0,3.1");
-            Assert.True(Run("InstallPxl", package));
+            Program("/install", package);
             Assert.Equal(new FileInfo(package).Length, new FileInfo(phone.Local("/private/var/root/Media/PXL/Dropoff/ndapp.pxl")).Length);
             string added = phone.Log.Substring(log.Length);
             Assert.Contains("pickup /private/var/root/Media/PXL/Dropoff/PxlPickup", added);
             Assert.Contains("<string>install</string>", added);
             Assert.Contains("notifysb 60", added);
 
-            Assert.True(Run("UnInstallPxl", package));
+            Program("/uninstall", package);
             Assert.Contains("<string>com.example.pad</string>", phone.Log.Substring(log.Length));
         }
 

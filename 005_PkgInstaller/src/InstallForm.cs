@@ -290,14 +290,14 @@ namespace PkgInstaller
         {
             if (args.Message == ConnectNotificationMessage.Connect)
             {
-                // Argument 0 is the action and argument 1 is the package path, both trimmed and
-                // lowercased. Install handles Pxl and deb. Uninstall handles Pxl only. Any other
+                // Argument 0 is the action, trimmed and lowercased, and argument 1 is the package
+                // path, trimmed and kept as given. Install handles Pxl and deb. Uninstall handles Pxl only. Any other
                 // type does nothing and the form still closes.
                 if (PkgInstaller.My.MyProject.Application.CommandLineArgs.Count > 0)
                 {
                     try
                     {
-                        string file = PkgInstaller.My.MyProject.Application.CommandLineArgs[1].Trim().ToLower();
+                        string file = PkgInstaller.My.MyProject.Application.CommandLineArgs[1].Trim();
                         enmSoftType st = PublicModule.GetSoftType(file);
                         string action = PkgInstaller.My.MyProject.Application.CommandLineArgs[0].Trim().ToLower();
                         if ((action.CompareTo("/install") == 0))
