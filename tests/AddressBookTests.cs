@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.SQLite;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using PriviZo.Mobile.iPhone;
 using PriviZo.SDK.Utility;
 using Xunit;
@@ -44,7 +45,9 @@ namespace Backend.Tests
             ContactPerson person = Person("Ann", "Lee", "139-1234-0001");
             person.PropertyList.Add(new PropertyDTO { Property = (PropertyTypes)4, Label = 2, Value = "ann@example.com" });
             person.PropertyList.Add(new PropertyDTO { Property = PropertyTypes.Address, Label = 2, Value = new AddressDTO { City = "Austin", Street = "Main St", Zip = "78701" } });
+            person.PropertyList.Add(new PropertyDTO { Property = PropertyTypes.IM, Label = 2, Value = new IMDTO { Service = "Jabber", Username = "ann" } });
             person.Photo = new Photo { Format = PhotoFormats.MEDIUM, Data = new Bitmap(32, 32) };
+            person.GroupName = "Work,Family";
             Assert.True(book.AddPerson(person));
             Assert.True(person.ID > 0);
 
@@ -59,6 +62,10 @@ namespace Backend.Tests
             read.FirstName = "Anna";
             Assert.True(book.EditPerson(read));
             Assert.Equal("Lee Anna", book.GetPersonName(person.ID));
+            read = book.GetPersonDTO(person.ID, false, false);
+            Assert.Contains(read.PropertyList, p => p.Value is IMDTO && ((IMDTO)p.Value).Username == "ann" && ((IMDTO)p.Value).Service == "Jabber");
+            Assert.DoesNotContain("Work,Family", book.GetAllGroups().Values);
+            Assert.Equal(new[] { "Family", "Work" }, read.GroupName.Split(',').OrderBy(g => g));
 
             Assert.True(book.DeletePerson(read));
             Assert.Null(book.GetPersonDTO(person.ID, false, false));
@@ -108,21 +115,28 @@ namespace Backend.Tests
         [Fact]
         public void ExportedContactsComeBackAndDuplicatesAskWhatToDo()
         {
-            ContactPerson person = Person("Dan", "Ma", "13900000004");
+            ContactPerson other = Person("Fay", "Hu", "13900000014");
+            Assert.True(book.AddPerson(other));
+            ContactPerson person = Person("Dan", "Ma", "139-0000-0004");
             Assert.True(book.AddPerson(person));
             string file = Path.GetTempFileName();
             Assert.True(book.ExportContacts(file, false, new List<ContactPerson> { book.GetPersonDTO(person.ID, false, false) }));
             List<ContactPerson> back = book.DeserializeContact(file);
-            Assert.Single(back);
+            // As from another phone, where the file's id names another contact here.
+            Assert.Single(back).ID = other.ID;
+            back[0].Organization = "Imported";
 
             int conflicts = 0;
-            EventHandler<DataConflictEventArgs> skip = delegate (object sender, DataConflictEventArgs e) { conflicts++; e.HandleType = ConflictHandleType.SkipOne; };
-            book.DataConflict += skip;
+            EventHandler<DataConflictEventArgs> cover = delegate (object sender, DataConflictEventArgs e) { conflicts++; e.HandleType = ConflictHandleType.CoverOne; };
+            book.DataConflict += cover;
             int ok, failed;
             Assert.True(book.ImportContacts(back, out ok, out failed, null));
-            book.DataConflict -= skip;
+            book.DataConflict -= cover;
             Assert.Equal(1, conflicts);
-            Assert.Single(book.SreachPerson("Dan", string.Empty, "Ma"));
+            Assert.Equal(person.ID, Assert.Single(book.SreachPerson("Dan", string.Empty, "Ma")));
+            Assert.Equal("Imported", book.GetPersonDTO(person.ID, false, false).Organization);
+            Assert.Equal("Hu Fay", book.GetPersonName(other.ID));
+            book.DeletePerson(other);
 
             book.DeletePerson(person);
             Assert.True(book.ImportContacts(back, out ok, out failed, null));
@@ -145,6 +159,7 @@ namespace Backend.Tests
             Assert.False(book.IsPatched());
             Assert.True(book.Patch_Install(phone.Device.Version, "1.0"));
             Assert.True(book.IsPatched());
+            Assert.NotEqual(string.Empty, book.ExecuteQuery("select phoneticize from Pinyin where character = '白'").Rows[0][0]);
             string version;
             Assert.True(book.CheckPinyinVersion(out version));
             Assert.Equal("1.0", version);

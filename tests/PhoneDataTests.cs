@@ -5,6 +5,7 @@ using System.Data.SQLite;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Text;
 using PriviZo.Mobile.iPhone;
 using PriviZo.SDK.Utility;
@@ -105,6 +106,7 @@ namespace Backend.Tests
             string parts = phone.Local(phone.Device.CommonPath.SMS_Folder + "/Parts/00");
             Directory.CreateDirectory(parts);
             File.WriteAllText(Path.Combine(parts, id + "-2.jpg"), "jpg");
+            File.WriteAllText(Path.Combine(parts, id + "0-2.jpg"), "another message's part");
             Assert.True(sms.Reload());
 
             MMS mms = sms.GetListMMS(id)[id];
@@ -114,6 +116,7 @@ namespace Backend.Tests
             Assert.True(sms.DeleteMMS(id));
             Assert.True(sms.Sync());
             Assert.False(File.Exists(Path.Combine(parts, id + "-2.jpg")));
+            Assert.True(File.Exists(Path.Combine(parts, id + "0-2.jpg")));
             Assert.Equal(0, CountOnPhone(phone.Device.CommonPath.SMS_DB, "msg_pieces"));
         }
 
@@ -156,7 +159,8 @@ namespace Backend.Tests
             Assert.True(notes.RestoreDb(backup, cancel));
             Assert.Equal(0, notes.GetNotes().Rows.Count);
             Assert.True(notes.RestoreDb(backup, null));
-            Assert.Equal("Groceries", notes.GetNotes().Rows[0]["title"]);
+            Assert.Equal("Groceries", Assert.Single(notes.GetNotes().Rows.Cast<DataRow>())["title"]);
+            Assert.Equal("milk, bread and tea", notes.GetNotes(rowid).Rows[0]["data"]);
         }
 
         [Fact]

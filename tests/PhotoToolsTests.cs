@@ -32,7 +32,16 @@ namespace Backend.Tests
             Assert.StartsWith("P6\n4 3\n255\n", File.ReadAllText(ppm));
             Bitmap fromPpm = (Bitmap)iThmbDB.PPM2Img(ppm);
             Assert.Equal(picture.GetPixel(1, 1).ToArgb(), fromPpm.GetPixel(1, 1).ToArgb());
+
+            Bitmap square = new Bitmap(4, 4);
+            square.SetPixel(3, 0, Color.FromArgb(248, 0, 0));
+            iThmbDB.Img2PPM(ppm, square);
+            string ithmb = Path.GetTempFileName();
+            Assert.True(iThmbDB.PPM2iThmb(ppm, 4, 4, 0, ithmb));
+            Assert.True(iThmbDB.iThmb2PPM(ithmb, 4, 4, 32, 0, ppm));
+            Assert.Equal(square.GetPixel(3, 0).ToArgb(), ((Bitmap)iThmbDB.PPM2Img(ppm)).GetPixel(3, 0).ToArgb());
             File.Delete(ppm);
+            File.Delete(ithmb);
         }
 
         [Fact]

@@ -539,7 +539,7 @@ namespace PriviZo.Mobile.iPhone
 						//判断Ios手机纪录是否存在重复
 						List<ContactPerson> duplicatelist = null;
 						//移动数据库存在相同联系人
-						if ((duplicatelist = GetSimilar(person, withImage, true, conn)) != null)
+						if ((duplicatelist = GetSimilar(person, withImage, false, conn)) != null)
 						{
 							foreach (ContactPerson dpls in duplicatelist)
 							{
@@ -550,10 +550,9 @@ namespace PriviZo.Mobile.iPhone
 									switch (conflictArgs.HandleType)
 									{
 										case ConflictHandleType.CoverOne:
-											// CoverOne edits using SrcData from the last raised
-											// conflict. That value can belong to an earlier person
-											// when DoNotBother is set.
-											if (!EditPerson(conflictArgs.SrcData, conn, imgConn))
+											// CoverOne writes the imported person over the duplicate.
+											person.ID = dpls.ID;
+											if (!EditPerson(person, conn, imgConn))
 												fieldCount++;
 											else
 												successCount++;
@@ -577,7 +576,8 @@ namespace PriviZo.Mobile.iPhone
 									switch (conflictArgs.HandleType)
 									{
 										case ConflictHandleType.CoverOne:
-											if (!EditPerson(conflictArgs.SrcData, conn, imgConn))
+											person.ID = dpls.ID;
+											if (!EditPerson(person, conn, imgConn))
 												fieldCount++;
 											else
 												successCount++;
@@ -660,7 +660,7 @@ namespace PriviZo.Mobile.iPhone
 						//判断Ios手机纪录是否存在重复
 						List<ContactPerson> duplicatelist = null;
 						//移动数据库存在相同联系人
-						if ((duplicatelist = GetSimilar(person, true, true, conn)) != null)
+						if ((duplicatelist = GetSimilar(person, true, false, conn)) != null)
 						{
 							foreach (ContactPerson dpls in duplicatelist)
 							{
@@ -669,7 +669,8 @@ namespace PriviZo.Mobile.iPhone
 									switch (conflictArgs.HandleType)
 									{
 										case ConflictHandleType.CoverOne:
-											if (!EditPerson(conflictArgs.SrcData, conn, imgConn))
+											person.ID = dpls.ID;
+											if (!EditPerson(person, conn, imgConn))
 												fieldCount++;
 											else
 												successCount++;
@@ -693,7 +694,8 @@ namespace PriviZo.Mobile.iPhone
 									switch (conflictArgs.HandleType)
 									{
 										case ConflictHandleType.CoverOne:
-											if (!EditPerson(conflictArgs.SrcData, conn, imgConn))
+											person.ID = dpls.ID;
+											if (!EditPerson(person, conn, imgConn))
 												fieldCount++;
 											else
 												successCount++;

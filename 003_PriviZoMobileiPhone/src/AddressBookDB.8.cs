@@ -237,7 +237,7 @@ namespace PriviZo.Mobile.iPhone
                             {
                                 sqlItem += "'" + PriviZo.SDK.Utility.Common.GetPhoneTime(Convert.ToDateTime(p.Value)) + "')";
                             }
-                            else if (p.Property == PropertyTypes.Address)
+                            else if (p.Property == PropertyTypes.Address || p.Property == PropertyTypes.IM)
                             {
                                 sqlItem += "'')";
                             }
@@ -355,6 +355,24 @@ namespace PriviZo.Mobile.iPhone
                                         }
 
                                     }
+                                    else if (p.Property == PropertyTypes.IM && p.Value is IMDTO)
+                                    {
+                                        //IM: service and username entries, as AddPerson writes them
+                                        IMDTO im = (IMDTO)p.Value;
+                                        foreach (string[] entry in new string[][] { new string[] { "service", im.Service }, new string[] { "username", im.Username } })
+                                        {
+                                            if (!string.IsNullOrEmpty(entry[1]))
+                                            {
+                                                using (SQLiteCommand cmd = new SQLiteCommand("INSERT OR IGNORE INTO ABMultiValueEntryKey VALUES(@key); INSERT OR REPLACE INTO ABMultiValueEntry VALUES(@parent, (SELECT ROWID FROM ABMultiValueEntryKey WHERE value = @key), @value)", conn))
+                                                {
+                                                    cmd.Parameters.AddWithValue("@key", entry[0]);
+                                                    cmd.Parameters.AddWithValue("@parent", MultiValueId);
+                                                    cmd.Parameters.AddWithValue("@value", entry[1]);
+                                                    cmd.ExecuteNonQuery();
+                                                }
+                                            }
+                                        }
+                                    }
 
                                     if (p.Property == PropertyTypes.PhoneNumber)
                                     {
@@ -370,9 +388,9 @@ namespace PriviZo.Mobile.iPhone
                 }
 
                 //添加组
-                if (!string.IsNullOrEmpty(person.GroupName))
+                foreach (string oneGroup in (person.GroupName ?? string.Empty).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
                 {
-                    string groupName = PriviZo.SDK.Utility.SQLiteClass.ReplaceSQL(person.GroupName);
+                    string groupName = PriviZo.SDK.Utility.SQLiteClass.ReplaceSQL(oneGroup);
                     int groupId = -1;
                     if (!this.ChackHasData("select * from ABGroup where name = '" + groupName + "'", conn))
                     {

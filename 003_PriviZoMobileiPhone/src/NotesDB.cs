@@ -793,15 +793,15 @@ namespace PriviZo.Mobile.iPhone
 
                         string cols = string.Empty;
                         string bodyCols = string.Empty;
-                        cols = "title,summary,creation_date";
+                        cols = "ROWID,title,summary,creation_date";
                         bodyCols = "note_id,data";
                         SQLiteOperator.CheckField(dt, "note_id", typeof(long), id);
+                        SQLiteOperator.CheckField(dt, "ROWID", typeof(long), id);
                         // Columns added per version follow the same 200 and 300 thresholds as
                         // AddNote.
                         if (this.iphone.VersionNumber >= 200)
                         {
-                            cols += ",ROWID,contains_cjk";
-                            SQLiteOperator.CheckField(dt, "ROWID", typeof(long), id);
+                            cols += ",contains_cjk";
                         }
                         if (this.iphone.VersionNumber >= 300)
                         {

@@ -201,9 +201,8 @@ namespace PriviZo.Mobile.iPhone
 				fs.Read(dataRgb, 0, dataRgb.Length);
 				fs.Close();
 			}
-			// The RGB is packed in row-major order and written without tiling, unlike iThmb2PPM,
-			// which reorders on read.
-			iThmb = PackRgb555(dataRgb, width, height);
+			// The RGB is packed in row-major order and tiled, as iThmb2PPM untiles on read.
+			iThmb = derange_pixels(PackRgb555(dataRgb, width, height), width, height);
 
 			if (iThmb == null || iThmb.Length != partSizeInFile)
 			{

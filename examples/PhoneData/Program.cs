@@ -22,7 +22,7 @@ namespace PhoneData
             AddressBookDB addressBook = AddressBookDB.GetInstance(iphone);
             foreach (KeyValuePair<int, string> person in addressBook.GetPersonName(1, false))
             {
-                Console.WriteLine("{0}\t{1}", person.Value, string.Join(", ", addressBook.GetPhoneNumber(person.Key).ToArray()));
+                Console.WriteLine("{0}\t{1}", addressBook.GetPersonName(person.Key), string.Join(", ", addressBook.GetPhoneNumber(person.Key).ToArray()));
             }
             Console.WriteLine("{0} messages", SmsDB.GetInstance(iphone).Reload() ? SmsDB.GetInstance(iphone).GetMessages().Rows.Count : 0);
             Console.WriteLine("{0} notes", NotesDB.GetInstance(iphone).Reload() ? NotesDB.GetInstance(iphone).GetNotes().Rows.Count : 0);
