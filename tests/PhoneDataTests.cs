@@ -5,7 +5,6 @@ using System.Data.SQLite;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Linq;
 using System.Text;
 using PriviZo.Mobile.iPhone;
 using PriviZo.SDK.Utility;
@@ -153,13 +152,15 @@ namespace Backend.Tests
             string backup = Path.GetTempFileName();
             File.Copy(phone.Local(phone.Device.CommonPath.Notes_DB), backup, true);
 
+            Assert.True(notes.AddNote("Later", "tea", "tea"));
             Assert.True(notes.DeleteNote(rowid));
-            Assert.Equal(0, notes.GetNotes().Rows.Count);
+            Assert.Equal(1, notes.GetNotes().Rows.Count);
             RestoreDbCallback cancel = delegate (int total, int current, string text, ref bool stop) { stop = true; };
             Assert.True(notes.RestoreDb(backup, cancel));
-            Assert.Equal(0, notes.GetNotes().Rows.Count);
+            Assert.Equal(1, notes.GetNotes().Rows.Count);
             Assert.True(notes.RestoreDb(backup, null));
-            Assert.Equal("Groceries", Assert.Single(notes.GetNotes().Rows.Cast<DataRow>())["title"]);
+            Assert.Equal(2, notes.GetNotes().Rows.Count);
+            Assert.Equal("Groceries", notes.GetNotes(rowid).Rows[0]["title"]);
             Assert.Equal("milk, bread and tea", notes.GetNotes(rowid).Rows[0]["data"]);
         }
 
