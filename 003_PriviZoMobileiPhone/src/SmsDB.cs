@@ -881,8 +881,8 @@ CREATE  INDEX [message_group_index] On [message] ([group_id] ,[ROWID] );";
                     foreach (DataRow row in dtTemp.Rows)
                     {
                         message_id = Common.DBConvertTo<string>(row["ROWID"], string.Empty);
-                        // A file is queued when its name starts with the message id and "-". Files are
-                        // queued before the rows go, while the ids can still be read.
+                        // A file is queued when its name starts with the message id and "-". Files
+                        // are queued before the rows go, while the ids can still be read.
                         foreach (KeyValuePair<string, string> kvp in mDicPartFiles)
                         {
                             if (kvp.Value.StartsWith(message_id + "-"))

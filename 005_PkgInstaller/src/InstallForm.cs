@@ -291,8 +291,8 @@ namespace PkgInstaller
             if (args.Message == ConnectNotificationMessage.Connect)
             {
                 // Argument 0 is the action, trimmed and lowercased, and argument 1 is the package
-                // path, trimmed and kept as given. Install handles Pxl and deb. Uninstall handles Pxl only. Any other
-                // type does nothing and the form still closes.
+                // path, trimmed and kept as given. Install handles Pxl and deb. Uninstall handles
+                // Pxl only. Any other type does nothing and the form still closes.
                 if (PkgInstaller.My.MyProject.Application.CommandLineArgs.Count > 0)
                 {
                     try
