@@ -3,6 +3,9 @@ using System.IO;
 using PriviZo.Mobile.iPhone;
 using Xunit;
 
+// WinForms and GDI+ under Mono are not safe to use from several threads at once: the test classes run one by one.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Backend.Tests
 {
     /// <summary>
