@@ -91,11 +91,15 @@ namespace Backend.Tests
             Assert.Equal("cofirm", Common.SearchXmlByKey(xml, "operate"));
             Assert.Equal(string.Empty, Common.SearchXmlByKey(xml, "missing"));
             string file = Path.GetTempFileName();
-            File.WriteAllText(file, xml);
-            plistDocument doc = new plistDocument(file);
-            plistNode reply = doc.DocumentElement.ChildNodes[0].ChildNodes[0];
-            Assert.Equal("Go on?", reply.get_Keys("param0").Value);
-            Assert.Null(reply.get_Keys("param1"));
+            // The same list in XML and in the binary form.
+            foreach (byte[] data in new[] { Encoding.UTF8.GetBytes(xml), Convert.FromBase64String("YnBsaXN0MDDRAQJVcmVwbHnSAwQFBldvcGVyYXRlVnBhcmFtMFZjb2Zpcm1WR28gb24/CAsRFh4lLAAAAAAAAAEBAAAAAAAAAAcAAAAAAAAAAAAAAAAAAAAz") })
+            {
+                File.WriteAllBytes(file, data);
+                plistDocument doc = new plistDocument(file);
+                plistNode reply = doc.DocumentElement.ChildNodes[0].ChildNodes[0];
+                Assert.Equal("Go on?", reply.get_Keys("param0").Value);
+                Assert.Null(reply.get_Keys("param1"));
+            }
             File.Delete(file);
         }
 

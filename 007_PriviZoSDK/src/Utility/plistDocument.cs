@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Security;
 using System.Text;
 using System.Xml;
+using Claunia.PropertyList;
 
 namespace PriviZo.SDK.Utility
 {
@@ -30,112 +30,7 @@ namespace PriviZo.SDK.Utility
             {
                 return new StreamReader(new MemoryStream(data), true).ReadToEnd();
             }
-            return new BinaryReader(data).Xml();
-        }
-
-        /// <summary>Reads the binary property list format into its XML form.</summary>
-        private class BinaryReader
-        {
-            private readonly byte[] data;
-            private readonly int offsetSize, refSize;
-            private readonly long[] offsets;
-            private readonly long top;
-
-            public BinaryReader(byte[] data)
-            {
-                this.data = data;
-                int trailer = data.Length - 32;
-                offsetSize = data[trailer + 6];
-                refSize = data[trailer + 7];
-                long count = Number(trailer + 8, 8);
-                top = Number(trailer + 16, 8);
-                long table = Number(trailer + 24, 8);
-                offsets = new long[count];
-                for (long i = 0; i < count; i++)
-                {
-                    offsets[i] = Number((int)(table + i * offsetSize), offsetSize);
-                }
-            }
-
-            public string Xml()
-            {
-                StringBuilder text = new StringBuilder("<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<plist version=\"1.0\">\n");
-                Write(text, top);
-                return text.Append("</plist>\n").ToString();
-            }
-
-            private long Number(int at, int size)
-            {
-                long value = 0;
-                for (int i = 0; i < size; i++)
-                {
-                    value = (value << 8) | data[at + i];
-                }
-                return value;
-            }
-
-            private void Write(StringBuilder text, long reference)
-            {
-                int at = (int)offsets[reference];
-                int kind = data[at] >> 4, info = data[at] & 0x0F;
-                int start = at + 1;
-                if (kind != 0 && kind != 1 && kind != 2 && kind != 3 && info == 0x0F)
-                {
-                    int sizeBytes = 1 << (data[start] & 0x0F);
-                    info = (int)Number(start + 1, sizeBytes);
-                    start += 1 + sizeBytes;
-                }
-                switch (kind)
-                {
-                    case 0:
-                        text.Append(info == 8 ? "<false/>" : info == 9 ? "<true/>" : string.Empty);
-                        break;
-                    case 1:
-                        text.Append("<integer>").Append(Number(start, 1 << info)).Append("</integer>");
-                        break;
-                    case 2:
-                        byte[] real = new byte[1 << info];
-                        Array.Copy(data, start, real, 0, real.Length);
-                        Array.Reverse(real);
-                        text.Append("<real>").Append(real.Length == 4 ? BitConverter.ToSingle(real, 0) : BitConverter.ToDouble(real, 0)).Append("</real>");
-                        break;
-                    case 3:
-                        byte[] date = new byte[8];
-                        Array.Copy(data, start, date, 0, 8);
-                        Array.Reverse(date);
-                        text.Append("<date>").Append(new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(BitConverter.ToDouble(date, 0)).ToString("yyyy-MM-ddTHH:mm:ssZ")).Append("</date>");
-                        break;
-                    case 4:
-                        text.Append("<data>").Append(Convert.ToBase64String(data, start, info)).Append("</data>");
-                        break;
-                    case 5:
-                        text.Append("<string>").Append(SecurityElement.Escape(Encoding.ASCII.GetString(data, start, info))).Append("</string>");
-                        break;
-                    case 6:
-                        text.Append("<string>").Append(SecurityElement.Escape(Encoding.BigEndianUnicode.GetString(data, start, info * 2))).Append("</string>");
-                        break;
-                    case 10:
-                        text.Append("<array>\n");
-                        for (int i = 0; i < info; i++)
-                        {
-                            Write(text, Number(start + i * refSize, refSize));
-                        }
-                        text.Append("</array>\n");
-                        break;
-                    case 13:
-                        text.Append("<dict>\n");
-                        for (int i = 0; i < info; i++)
-                        {
-                            StringBuilder key = new StringBuilder();
-                            Write(key, Number(start + i * refSize, refSize));
-                            text.Append(key.ToString().Replace("<string>", "<key>").Replace("</string>", "</key>"));
-                            Write(text, Number(start + (info + i) * refSize, refSize));
-                            text.Append('\n');
-                        }
-                        text.Append("</dict>\n");
-                        break;
-                }
-            }
+            return BinaryPropertyListParser.Parse(data).ToXmlPropertyList();
         }
     }
 
