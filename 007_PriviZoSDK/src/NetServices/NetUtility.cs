@@ -32,7 +32,7 @@ namespace PriviZo.SDK.NetServices
                 string name = split < 0 ? pair : pair.Substring(0, split);
                 if (string.Equals(name, key, StringComparison.OrdinalIgnoreCase))
                 {
-                    return split < 0 ? string.Empty : HttpUtility.UrlDecode(pair.Substring(split + 1), Encoding.UTF8);
+                    return split < 0 ? string.Empty : FromWebUrlString2(pair.Substring(split + 1));
                 }
             }
             return string.Empty;

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.NetworkInformation;
 using System.Windows.Forms;
 using PriviZo.Windows.Forms;
 
@@ -34,7 +33,7 @@ namespace PriviZo.SDK.Utility
         /// <summary>Whether the machine has a network.</summary>
         public static bool IsConnected
         {
-            get { return NetworkInterface.GetIsNetworkAvailable(); }
+            get { return Common.NetworkIsAvailable(); }
         }
 
         public bool DownLoadFile(string url, string savePath)
