@@ -74,6 +74,16 @@ namespace Backend.Tests
 
             Program("/uninstall", package);
             Assert.Contains("<string>com.example.pad</string>", phone.Log.Substring(log.Length));
+
+            // Installing again over a copy that Installer lists (LocalPackages.plist, binary)
+            // first asks Installer to remove it.
+            string local = phone.Local("/private/var/mobile/Library/Installer/LocalPackages.plist");
+            Directory.CreateDirectory(Path.GetDirectoryName(local));
+            File.WriteAllBytes(local, Convert.FromBase64String("YnBsaXN0MDChAV8QD2NvbS5leGFtcGxlLnBhZAgKAAAAAAAAAQEAAAAAAAAAAgAAAAAAAAAAAAAAAAAAABw="));
+            log = phone.Log;
+            Program("/install", package);
+            File.Delete(local);
+            Assert.Contains("pickup /private/var/root/Media/ndDaemon/installer/dropoff.plist: com.example.pad", phone.Log.Substring(log.Length));
         }
 
         [Fact]

@@ -2,8 +2,8 @@
 // The phone's file system is the local folder named by the environment variable PRIVIZO_IPHONE
 // (phone paths map below it); device.ini there gives [Device] Serial and Version. No folder means
 // no phone. Commands that the phone would carry out are recorded in the folder's device.log, sent
-// messages in sent-sms.txt, and a dropped-off PxlPickup or debpickup file is taken away as the
-// phone's helper would.
+// messages in sent-sms.txt, and a dropped-off PxlPickup, debpickup or Installer dropoff.plist file
+// is taken away as the phone's helper would.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -63,7 +63,7 @@ namespace PriviZo.Mobile.iPhone
 
     public class iPhoneInterface
     {
-        private static readonly string[] Pickups = { "PxlPickup", "debpickup" };
+        private static readonly string[] Pickups = { "PxlPickup", "debpickup", "dropoff.plist" };
         private iPhoneConnectEventHandler connectEvent;
         private Timer watch;
         private bool connected;
