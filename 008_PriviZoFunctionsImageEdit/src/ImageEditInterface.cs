@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using PriviZo.Mobile.iPhone;
 using PriviZo.SDK.Utility;
@@ -49,12 +48,7 @@ namespace PriviZo.Functions.ImageEdit
                 {
                     return edited;
                 }
-                Bitmap resized = new Bitmap(WallpaperSize.Width, WallpaperSize.Height);
-                using (Graphics g = Graphics.FromImage(resized))
-                {
-                    g.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                    g.DrawImage(edited, 0, 0, WallpaperSize.Width, WallpaperSize.Height);
-                }
+                Image resized = Common.MakeThumbnail(edited, WallpaperSize.Width, WallpaperSize.Height, false);
                 edited.Dispose();
                 return resized;
             }
