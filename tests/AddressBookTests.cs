@@ -58,6 +58,17 @@ namespace Backend.Tests
             Assert.Equal("Lee Ann", book.GetPersonName(person.ID));
             Assert.Equal("Lee Ann", book.GetPersonName("13912340001"));
             Assert.Contains("139-1234-0001", book.GetPhoneNumber(person.ID));
+            Dictionary<int, string> names;
+            Assert.NotEmpty(book.GetPropertyByPersonID(person.ID, out names));
+            Assert.Equal("LeeAnn", names[person.ID]);
+            // A second number under the same label gets the next identifier.
+            int label = Convert.ToInt32(book.ExecuteQuery("select label from ABMultiValue where property = 3 and record_id = " + person.ID).Rows[0][0]);
+            Assert.True(book.AddABMultiValue(person.ID, 3, 0, label, "139-1234-0009") > 0);
+            Assert.Equal(2, book.ExecuteQuery("select distinct identifier from ABMultiValue where property = 3 and record_id = " + person.ID).Rows.Count);
+            // An address part under a key the book does not have yet.
+            int address = Convert.ToInt32(book.ExecuteQuery("select UID from ABMultiValue where property = 5 and record_id = " + person.ID).Rows[0][0]);
+            Assert.True(book.EditABMultiValueEntry(address, "SubLocality", "Downtown"));
+            Assert.Equal("Downtown", book.ExecuteQuery("select e.value from ABMultiValueEntry e join ABMultiValueEntryKey k on e.key = k.ROWID where k.value = 'SubLocality' and e.parent_id = " + address).Rows[0][0]);
 
             read.FirstName = "Anna";
             Assert.True(book.EditPerson(read));
@@ -109,7 +120,19 @@ namespace Backend.Tests
             Assert.Contains(person.ID, book.SearchPerson("Zhou"));
             Assert.Contains(person.ID, book.SreachPerson("Cai", string.Empty, "Zhou"));
             Assert.Contains(book.GetSimilar(Person("Cai", "Zhou", "13900000003"), false, false), p => p.ID == person.ID);
+            Assert.Equal(0, book.GetPersonWithPhoneNum(-1, 1, "{Cai}", string.Empty, false, false).Rows.Count);
             book.DeletePerson(person);
+
+            // Another address book is searched and read through its own connection.
+            string other = Path.GetTempFileName();
+            Assert.True(book.CreateAddressBoodDBFile(other, "3.1"));
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + other + ";Version=3"))
+            {
+                conn.Open();
+                ContactPerson elsewhere = Person("Cai", "Zhou", "13900000033");
+                Assert.True(book.AddPerson(elsewhere, conn, null));
+                Assert.Contains(book.GetSimilar(Person("Cai", "Zhou", "13900000033"), false, false, conn), p => p.ID == elsewhere.ID);
+            }
         }
 
         [Fact]
@@ -151,6 +174,18 @@ namespace Backend.Tests
             Assert.Contains("Cottage", book.GetCustomLabel());
             Assert.True(book.DeleteLabel("Cottage"));
             Assert.DoesNotContain("Cottage", book.GetCustomLabel());
+        }
+
+        [Fact]
+        public void CustomRingtonesFollowTheSystemOnes()
+        {
+            string plist = phone.Local(phone.Device.CommonPath.Ringtones_Plist);
+            Directory.CreateDirectory(Path.GetDirectoryName(plist));
+            File.WriteAllText(plist, "<plist>\n<dict>\n<key>Ringtones</key>\n<dict>\n<key>Song.m4r</key>\n<dict>\n<key>GUID</key>\n<string>ABC</string>\n<key>Name</key>\n<string>Song</string>\n</dict>\n</dict>\n</dict>\n</plist>\n");
+            DataTable tones = book.GetRingtones();
+            Assert.Equal("itunes:ABC", tones.Rows[26]["Key"]);
+            Assert.Equal("26", tones.Rows[26]["ID"]);
+            Assert.Equal("25", tones.Rows[25]["ID"]);
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using System.Data.SQLite;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using PriviZo.Mobile.iPhone;
 using PriviZo.SDK.Utility;
@@ -54,6 +55,10 @@ namespace Backend.Tests
         public void MessagesAreReadUpdatedDeletedAndSynced()
         {
             Sms3x();
+            // A first load whose download stops opens nothing, so no empty copy can go over the phone's.
+            SmsDB fresh = (SmsDB)Activator.CreateInstance(typeof(SmsDB), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { phone.Device }, null);
+            fresh.DataTransfer += delegate (object sender, DataTransferEventArgs e) { e.Cancel = true; };
+            Assert.False(fresh.Reload());
             SmsDB sms = SmsDB.GetInstance(phone.Device);
             Assert.True(sms.Reload());
             sms.ImportFromTable(Messages("13900000001", "hello", 0, "13900000001", "reply", 3, "13900000002", "hi", 2), null);
@@ -73,6 +78,24 @@ namespace Backend.Tests
             Assert.True(sms.Sync());
             Assert.Equal(2, CountOnPhone(phone.Device.CommonPath.SMS_DB, "message"));
             Assert.Equal(1, Convert.ToInt32(OnPhone(phone.Device.CommonPath.SMS_DB, "select sum(unread_count) from msg_group")));
+
+            // The caller display lookup leaves edits that are not synced yet.
+            sms.ImportFromTable(Messages("13900000021", "not synced", 2), null);
+            Assert.Equal(1, sms.GetCallShowCheckMessage("13900000021").Rows.Count);
+            Assert.Equal(1, sms.GetMessages("13900000021").Rows.Count);
+
+            // Every message of a group sent to one address joins that address's conversation.
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + phone.Local(phone.Device.CommonPath.SMS_DB) + ";Version=3"))
+            {
+                conn.Open();
+                Exec(conn, "insert into message (address, date, text, flags, group_id, association_id) values ('13900000077', 200, 'one', 3, 9, 9)");
+                Exec(conn, "insert into message (address, date, text, flags, group_id, association_id) values ('13900000077', 300, 'two', 3, 9, 9)");
+            }
+            Assert.True(sms.Reload());
+            sms.RecountSms();
+            Assert.True(sms.Sync());
+            Assert.Equal(1, Convert.ToInt32(OnPhone(phone.Device.CommonPath.SMS_DB, "select count(distinct group_id) from message where address = '13900000077'")));
+            Assert.Equal(0, Convert.ToInt32(OnPhone(phone.Device.CommonPath.SMS_DB, "select type from msg_group where ROWID = (select group_id from message where address = '13900000077' limit 1)")));
         }
 
         [Fact]
@@ -125,7 +148,7 @@ namespace Backend.Tests
             Sms3x();
             SmsDB sms = SmsDB.GetInstance(phone.Device);
             Assert.True(sms.Reload());
-            sms.ImportFromTable(Messages("13900000003", "export me", 2), null);
+            sms.ImportFromTable(Messages("13900000003", "export me", 2, "+86 139 0000 0013", "from abroad", 2), null);
             string file = Path.GetTempFileName();
             List<string> texts = new List<string> { "a", "b", "c", "d" };
             Assert.True(sms.ExportAllSMSAndMMS(file, null, texts));
@@ -133,6 +156,10 @@ namespace Backend.Tests
             Assert.Equal(0, sms.GetMessages("13900000003").Rows.Count);
             Assert.True(sms.ImportAllSMSAndMMS(file, null, texts));
             Assert.Equal(1, sms.GetMessages("13900000003").Rows.Count);
+            // Importing it again adds nothing: the written numbers match their stored forms.
+            int all = sms.ExportToTable(null).Rows.Count;
+            Assert.True(sms.ImportAllSMSAndMMS(file, null, texts));
+            Assert.Equal(all, sms.ExportToTable(null).Rows.Count);
         }
 
         [Fact]
@@ -171,6 +198,10 @@ namespace Backend.Tests
             CallHistoryDB calls = CallHistoryDB.GetInstance(phone.Device);
             Assert.True(calls.Reload());
             Assert.True(File.Exists(db));
+            // A first load whose download stops opens nothing, so no empty copy can go over the phone's.
+            CallHistoryDB fresh = (CallHistoryDB)Activator.CreateInstance(typeof(CallHistoryDB), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { phone.Device }, null);
+            fresh.DataTransfer += delegate (object sender, DataTransferEventArgs e) { e.Cancel = true; };
+            Assert.False(fresh.Reload());
             ContactPerson person = new ContactPerson { FirstName = "Gu", LastName = "Li" };
             person.PropertyList.Add(new PropertyDTO { Property = PropertyTypes.PhoneNumber, Label = 1, Value = "13900000007" });
             AddressBookDB.GetInstance(phone.Device).AddPerson(person);
@@ -203,6 +234,19 @@ namespace Backend.Tests
             Assert.True(calls.RestoreDb(backup, null));
             Assert.Equal(3, calls.GetCalls().Rows.Count);
             AddressBookDB.GetInstance(phone.Device).DeletePerson(person);
+
+            // A log of another layout (two more columns) does not take the backup's rows.
+            File.Delete(db);
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + db + ";Version=3"))
+            {
+                conn.Open();
+                Exec(conn, "CREATE TABLE call (ROWID INTEGER PRIMARY KEY AUTOINCREMENT, address TEXT, date INTEGER, duration INTEGER, flags INTEGER, id INTEGER, name TEXT, country_code TEXT)");
+                Exec(conn, "CREATE TABLE _SqliteDatabaseProperties (key TEXT, value TEXT, UNIQUE(key))");
+            }
+            Assert.True(calls.Reload());
+            Assert.False(calls.RestoreDb(backup, null));
+            File.Delete(db);
+            Assert.True(calls.Reload());
         }
 
         [Fact]
@@ -222,6 +266,28 @@ namespace Backend.Tests
                 Assert.Single(images.GetAllImg(PhotoFormats.THUMBNAIL));
                 Assert.True(images.DeletePhoto(5));
                 Assert.Null(images.GetPhoto(5, PhotoFormats.THUMBNAIL));
+                // Writing a picture leaves no file in the temp folder.
+                int temps = Directory.GetFiles(Path.GetTempPath()).Length;
+                Assert.True(images.UpdatePhoto(5, new Photo { Format = PhotoFormats.THUMBNAIL, Data = picture }, null, ImageFormat.Png));
+                Assert.Equal(temps, Directory.GetFiles(Path.GetTempPath()).Length);
+            }
+            // A row without a picture reads as no photo, and the database is ready again.
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + file + ";Version=3"))
+            {
+                conn.Open();
+                Exec(conn, "insert into ABImage (record_id, format, crop_x, crop_y, crop_width, crop_height, data) values (6, 0, 0, 0, 0, 0, NULL)");
+            }
+            using (ImageDB images = new ImageDB("Data Source=" + file + ";Version=3"))
+            {
+                Assert.Null(images.GetPhoto(6, PhotoFormats.THUMBNAIL));
+                Assert.Equal(DBStates.Enable, images.State);
+            }
+            // A database that cannot be read gives no list, not an empty one.
+            string empty = Path.GetTempFileName();
+            SQLiteConnection.CreateFile(empty);
+            using (ImageDB images = new ImageDB("Data Source=" + empty + ";Version=3"))
+            {
+                Assert.Null(images.GetAllImg(PhotoFormats.THUMBNAIL));
             }
         }
 

@@ -45,7 +45,7 @@ namespace PriviZo.Mobile.iPhone
             foreach (DataRow row in dt.Rows)
             {
                 PropertyDTO p = new PropertyDTO();
-
+                p.UID = this.GetValue<int>(row["record_id"], -1);
                 p.Identifier = this.GetValue<int>(row["identifier"], -1);
                 p.LabelKey = this.GetValue<string>(row["value"], string.Empty);
                 p.Value = row["phoneNumber"];

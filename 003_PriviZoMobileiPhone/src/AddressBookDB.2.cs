@@ -724,9 +724,9 @@ namespace PriviZo.Mobile.iPhone
             {
                 int result = -1;
                 string msg = string.Empty;
-                // The identifier argument is always replaced by the current maximum for this
-                // record, property and label, or 0 when there is none. With existing identifiers 0
-                // and 1 it becomes 1.
+                // The identifier argument is always replaced by the next free one for this record,
+                // property and label, or 0 when there is none. With existing identifiers 0 and 1 it
+                // becomes 2.
                 identifier = GetIdentifier(recordid, property, label);
                 // A null value is stored as an empty string, so the last-four step below always
                 // has a string.
@@ -775,9 +775,9 @@ namespace PriviZo.Mobile.iPhone
                 {
                     string stridentifier = table.Rows[0]["identifier"].ToString();
                     // MAX over no rows yields NULL, which reads as an empty string, so a first
-                    // value gets identifier 0.
+                    // value gets identifier 0 and a later one the maximum plus one.
                     if (stridentifier != string.Empty)
-                        identifier = int.Parse(stridentifier);
+                        identifier = int.Parse(stridentifier) + 1;
                 }
                 return identifier;
             }

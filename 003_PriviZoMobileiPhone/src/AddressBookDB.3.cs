@@ -296,9 +296,8 @@ namespace PriviZo.Mobile.iPhone
 			value = SQLiteDalsaRio.ReplaceSQL(value);
             string err = String.Empty;
 
-			// The key is looked up by its stored text. This method does not add a missing key,
-			// unlike AddABMultiValueEntryKey.
-			int keyRowId = GetEntryKeyRowId(keyLabel);
+			// The key is looked up by its stored text, and a missing key is added first.
+			int keyRowId = AddABMultiValueEntryKey(keyLabel);
             string sql = "UPDATE ABMultiValueEntry ";
             
             sql += " SET value = '" + value + "'";

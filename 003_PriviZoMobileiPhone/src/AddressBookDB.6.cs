@@ -62,9 +62,9 @@ namespace PriviZo.Mobile.iPhone {
                             if (ID == INDEX) {
                                 //GroupName
                                 string groupName = GetValue<string>(r["GroupName"], string.Empty);
-                                // IndexOf is a substring test, so a group whose name is contained
-                                // in an already listed name is not appended.
-                                if (groupName.Length > 0 && temp.GroupName.IndexOf(groupName) < 0) {
+                                // Whole names are compared, so a group whose name is contained in
+                                // an already listed name is still appended.
+                                if (groupName.Length > 0 && Array.IndexOf(temp.GroupName.Split(','), groupName) < 0) {
                                     temp.GroupName += (temp.GroupName.Length > 0 ? "," : "") + groupName;
                                 }
                             } else {
@@ -296,9 +296,8 @@ namespace PriviZo.Mobile.iPhone {
             // in full.
             List<int> ids = SreachPerson(person.FirstName, person.MiddleName, person.LastName, conn);
             if (ids.Count > 0) {
-                // The candidates are reloaded through the shorter overload, not through the conn
-                // passed in here.
-                List<ContactPerson> lst = GetPersonDTOList(ids, withImage, numfilter);
+                // The candidates are reloaded from the same conn they were found in.
+                List<ContactPerson> lst = GetPersonDTOList(ids, withImage, numfilter, conn);
                 bool isDone;
                 foreach (ContactPerson per in lst) {
                     isDone = false;

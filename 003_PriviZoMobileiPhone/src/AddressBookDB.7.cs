@@ -434,8 +434,12 @@ namespace PriviZo.Mobile.iPhone
             catch
             {
                 // Any exception makes the method return false. person.ID and the UIDs on the
-                // properties may already have been set by then.
-                trans.Rollback();
+                // properties may already have been set by then. A committed transaction has no
+                // connection left and is not rolled back.
+                if (trans.Connection != null)
+                {
+                    trans.Rollback();
+                }
                 return false;
             }
         }

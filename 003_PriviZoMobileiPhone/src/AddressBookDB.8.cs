@@ -543,8 +543,14 @@ namespace PriviZo.Mobile.iPhone
                 }
             }
 
+            if (!string.IsNullOrEmpty(searchKey))
+            {
+                cmdPerson += " AND (Last like '{2}%' OR First like '{2}%' OR {1} like '{3}%') ";
+            }
+
             cmdPerson += " ORDER BY {1}";
-            cmdPerson = string.Format(cmdPerson, groupId, firstName);
+            // The search key goes in as a format argument, so braces in it stay text.
+            cmdPerson = string.Format(cmdPerson, groupId, firstName, SQLiteClass.ReplaceSQL(searchKey), SQLiteClass.ReplaceSQL(searchKey.Substring(0, Math.Min(1, searchKey.Length))));
 
             //联系人的电话号码
             string wherecmd = string.Format("( Select * from [abmultivalue] where property = {0})", (int)PropertyTypes.PhoneNumber);
@@ -690,12 +696,13 @@ namespace PriviZo.Mobile.iPhone
             {
                 if (searchType == 1)//按联系人搜索
                 {
-                    cmdPerson += " AND (Last like '" + SQLiteClass.ReplaceSQL(searchKey) + "%' OR First like '" + SQLiteClass.ReplaceSQL(searchKey) + "%' OR {1} like '" + SQLiteClass.ReplaceSQL(searchKey.Substring(0, 1)) + "%') ";
+                    cmdPerson += " AND (Last like '{2}%' OR First like '{2}%' OR {1} like '{3}%') ";
                 }
             }
 
             cmdPerson += " ORDER BY {1}";
-            cmdPerson = string.Format(cmdPerson, groupId, firstName);
+            // The search key goes in as a format argument, so braces in it stay text.
+            cmdPerson = string.Format(cmdPerson, groupId, firstName, SQLiteClass.ReplaceSQL(searchKey), SQLiteClass.ReplaceSQL(searchKey.Substring(0, Math.Min(1, searchKey.Length))));
 
             //联系人的电话号码
             string wherecmd = string.Format("( Select * from [abmultivalue] where property = {0})", (int)PropertyTypes.PhoneNumber);

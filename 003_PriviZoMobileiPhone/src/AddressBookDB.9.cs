@@ -494,9 +494,9 @@ namespace PriviZo.Mobile.iPhone
 
             if (mstrFileLocal != string.Empty)
             {
-                // Custom ringtone IDs continue from 25 and are assigned with a post-increment as
-                // rows are added.
-                int ID = 25;
+                // Custom ringtone IDs continue after the last system one (25) and are assigned with
+                // a post-increment as rows are added.
+                int ID = 26;
                 string Key = "";
                 using (StreamReader _streamReader = new StreamReader(mstrFileLocal))
                 {

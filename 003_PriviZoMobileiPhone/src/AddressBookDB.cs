@@ -729,9 +729,10 @@ namespace PriviZo.Mobile.iPhone
             try
             {
                 IFormatter formatter = new BinaryFormatter();
-                Stream stream = new FileStream(file, FileMode.Create, FileAccess.Write, FileShare.None);
-                formatter.Serialize(stream, contactList);
-                stream.Close();
+                using (Stream stream = new FileStream(file, FileMode.Create, FileAccess.Write, FileShare.None))
+                {
+                    formatter.Serialize(stream, contactList);
+                }
                 return true;
             }
             catch
@@ -750,7 +751,8 @@ namespace PriviZo.Mobile.iPhone
             List<ContactPerson> contatcList = null;
             try
             {
-                IFormatter formatter = new BinaryFormatter();
+                // The file may come from anywhere, so it may only hold the contact types.
+                IFormatter formatter = new BinaryFormatter { Binder = new ContactBinder() };
                 using (Stream stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     contatcList = (List<ContactPerson>)formatter.Deserialize(stream);
@@ -768,6 +770,38 @@ namespace PriviZo.Mobile.iPhone
                 }
             }
             return contatcList;
+        }
+
+        /// <summary>
+        /// Binds only the types a contact list is made of: this library's own, lists, nullables,
+        /// strings, primitives, DateTime and Bitmap; any other type in the file stops the read.
+        /// </summary>
+        private sealed class ContactBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !IsContactType(type))
+                {
+                    throw new SerializationException("Not a contact type: " + typeName);
+                }
+                return type;
+            }
+
+            private static bool IsContactType(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsContactType(type.GetElementType());
+                }
+                if (type.IsGenericType)
+                {
+                    Type definition = type.GetGenericTypeDefinition();
+                    return (definition == typeof(List<>) || definition == typeof(Nullable<>)) && Array.TrueForAll(type.GetGenericArguments(), IsContactType);
+                }
+                return type.Assembly == typeof(ContactPerson).Assembly || type.IsPrimitive || type == typeof(string)
+                    || type == typeof(DateTime) || type == typeof(System.Drawing.Bitmap);
+            }
         }
 
         /// <summary>
@@ -817,7 +851,7 @@ namespace PriviZo.Mobile.iPhone
                 return null;
             }
 
-            Regex regx = new Regex("&#x[\\d]*;", RegexOptions.IgnoreCase);
+            Regex regx = new Regex("&#x[\\da-f]*;", RegexOptions.IgnoreCase);
             Match m = regx.Match(line);
             if (m.Success)
             {
@@ -1072,6 +1106,10 @@ namespace PriviZo.Mobile.iPhone
                     reader.Close();
                     reader.Dispose();
                 }
+            }
+            else if (reader != null)
+            {
+                reader.Close();
             }
             return value;
         }

@@ -184,8 +184,13 @@ namespace PriviZo.Mobile.iPhone
                     // 下載沒有成功，直接連接到本版
                     try
                     {
-                        // The log exists on the phone but the download failed, so whatever
-                        // mstrCallTempDB already holds is opened as is.
+                        // The log exists on the phone but the download failed, so the copy of an
+                        // earlier download is opened. Without one nothing is opened, as an empty
+                        // copy would go over the phone's log on Sync.
+                        if (!System.IO.File.Exists(mstrCallTempDB))
+                        {
+                            return false;
+                        }
                         string strSql = "Data Source=" + mstrCallTempDB + ";Version=3"; ;
                         callHistoryConn = SQLiteClass.GetSQLiteConnection(strSql);
                         success = true;
@@ -552,6 +557,7 @@ namespace PriviZo.Mobile.iPhone
             // and one with it clear counts as incoming.
             string strSql = @"
 							Drop Table IF Exists [call];
+							Drop Table IF Exists [_SqliteDatabaseProperties];
 							Create  TABLE [call](
 							[ROWID] INTEGER PRIMARY KEY AUTOINCREMENT
 							,[address] TEXT
@@ -638,6 +644,10 @@ namespace PriviZo.Mobile.iPhone
                         };
                         string appendMsg = string.Empty;
                         SQLiteClass.ExecuteNoneQuery(appendSql, this.callHistoryConn, appendParams, null, ref appendMsg);
+                        if (appendMsg != string.Empty)
+                        {
+                            return false;
+                        }
                     }
                 }
                 // _SqliteDatabaseProperties
@@ -666,11 +676,16 @@ namespace PriviZo.Mobile.iPhone
                         };
                         string appendMsg = string.Empty;
                         SQLiteClass.ExecuteNoneQuery(appendSql, this.callHistoryConn, appendParams, null, ref appendMsg);
+                        if (appendMsg != string.Empty)
+                        {
+                            return false;
+                        }
                     }
                 }
-                // A cancelled restore keeps the rows already written in the working copy but does
-                // not push them to the phone. The method still returns true, and Sync's result is
-                // not checked.
+                // A row that fails to go in makes the restore return false, and nothing is pushed to
+                // the phone. A cancelled restore keeps the rows already written in the working copy
+                // but does not push them to the phone. The method still returns true, and Sync's
+                // result is not checked.
                 if (!cancel)
                 {
                     Sync();

@@ -20,8 +20,7 @@ namespace PriviZo.Mobile.iPhone
         }
 
 		/// <summary>
-		/// Any error is swallowed, and the table returned may be empty or partly filled; callers
-		/// cannot tell an error from no rows.
+		/// Any error gives null, so callers can tell it from a table with no rows.
 		/// </summary>
 		private DataTable ExecuteDataTable(SQLiteConnection conn, string sql)
 		{
@@ -33,7 +32,10 @@ namespace PriviZo.Mobile.iPhone
 				da = new SQLiteDataAdapter(sql, conn);
 				da.Fill(dt);
 			}
-			catch { }
+			catch
+			{
+				dt = null;
+			}
 			finally
 			{
 				if (da != null)
@@ -80,10 +82,10 @@ namespace PriviZo.Mobile.iPhone
         private byte[] GetImgByte(Image srcImg, ImageFormat imgType)
         {
             // The image is saved to a temporary file to get its encoded bytes in the requested
-            // format. The temporary file is not deleted afterwards.
+            // format. The temporary file is deleted when it is closed.
             string tempfile = System.IO.Path.GetTempFileName();
             srcImg.Save(tempfile, imgType);
-            using (FileStream fs = new FileStream(tempfile, System.IO.FileMode.Open, FileAccess.Read))
+            using (FileStream fs = new FileStream(tempfile, System.IO.FileMode.Open, FileAccess.Read, FileShare.None, 4096, FileOptions.DeleteOnClose))
             {
                 byte[] data = new byte[fs.Length];
                 // A single Read call is assumed to fill the whole buffer, and the cast limits

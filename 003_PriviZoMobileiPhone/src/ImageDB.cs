@@ -301,23 +301,33 @@ namespace PriviZo.Mobile.iPhone
 															  Guid.NewGuid().ToString().Replace("-", ""),
 															  record_id, (int)type));
             //整理返回结果
-            if (tbl != null && tbl.Rows.Count > 0)
+            try
             {
-                resultPhoto = new Photo();
-                resultPhoto.Format = (PhotoFormats)Convert.ToInt32(tbl.Rows[0]["format"]);
-                resultPhoto.InnerX = Convert.ToInt32(tbl.Rows[0]["crop_x"]);
-                resultPhoto.InnerY = Convert.ToInt32(tbl.Rows[0]["crop_y"]);
-                resultPhoto.InnerWidth = Convert.ToInt32(tbl.Rows[0]["crop_width"]);
-                resultPhoto.InnerHeight = Convert.ToInt32(tbl.Rows[0]["crop_height"]);
-                // A NULL data value cannot be cast to byte[], so this throws rather than returning
-                // null.
-                byte[] imgD = (byte[])tbl.Rows[0]["data"];
-                MemoryStream ms = new MemoryStream(imgD);
-                // The stream stays open because Bitmap requires its source stream for the lifetime
-                // of the image.
-                resultPhoto.Data = new Bitmap(ms);
+                if (tbl != null && tbl.Rows.Count > 0)
+                {
+                    resultPhoto = new Photo();
+                    resultPhoto.Format = (PhotoFormats)Convert.ToInt32(tbl.Rows[0]["format"]);
+                    resultPhoto.InnerX = Convert.ToInt32(tbl.Rows[0]["crop_x"]);
+                    resultPhoto.InnerY = Convert.ToInt32(tbl.Rows[0]["crop_y"]);
+                    resultPhoto.InnerWidth = Convert.ToInt32(tbl.Rows[0]["crop_width"]);
+                    resultPhoto.InnerHeight = Convert.ToInt32(tbl.Rows[0]["crop_height"]);
+                    // A NULL data value cannot be cast to byte[], and data that is no picture
+                    // cannot be read; either gives null.
+                    byte[] imgD = (byte[])tbl.Rows[0]["data"];
+                    MemoryStream ms = new MemoryStream(imgD);
+                    // The stream stays open because Bitmap requires its source stream for the
+                    // lifetime of the image.
+                    resultPhoto.Data = new Bitmap(ms);
+                }
             }
-            m_state = DBStates.Enable;
+            catch
+            {
+                resultPhoto = null;
+            }
+            finally
+            {
+                m_state = DBStates.Enable;
+            }
             return resultPhoto;
         }
         /// <summary>

@@ -58,14 +58,15 @@ namespace PriviZo.Mobile.iPhone
                     width_org = width;
                     height_org = (int)Math.Floor(scale_org_h * width / scale_org);
                 }
-                // The comparison is against the source size, not the target. An image already at
-                // its scaled size is returned as the same instance, not a new bitmap.
-                if (width_org != scale_org || height_org != scale_org_h)
+                // An image already of the target size is returned as the same instance, not a new
+                // bitmap; any other is scaled and cropped.
+                if (scale_org != width || scale_org_h != height)
                 {
 
                     Image bitmap = new Bitmap(width_org, height_org);
                     Graphics g = Graphics.FromImage(bitmap);
                     g.DrawImage(originalImage, new Rectangle(0, 0, width_org, height_org), new Rectangle(0, 0, (int)scale_org, (int)scale_org_h), GraphicsUnit.Pixel);
+                    g.Dispose();
                     originalImage = bitmap;
                     //开始裁剪
                     bitmap = new Bitmap(width, height);
@@ -77,6 +78,7 @@ namespace PriviZo.Mobile.iPhone
                     int start_y = (height_org - height) / 2;
                     g.DrawImage(originalImage, new Rectangle(0, 0, width, height), new Rectangle(start_x, start_y, width, height), GraphicsUnit.Pixel);
                     g.Dispose();
+                    originalImage.Dispose();
                     return bitmap;
                 }
                 else
@@ -140,6 +142,7 @@ namespace PriviZo.Mobile.iPhone
             {
                 objGraphics.DrawImage(originalImage, new Rectangle(0, 0, width_org, height_org), new Rectangle(0, 0, (int)scale_org, (int)scale_org_h), GraphicsUnit.Pixel);
             }
+            objGraphics.Dispose();
             return thumbnail;
         }
 
@@ -180,9 +183,10 @@ namespace PriviZo.Mobile.iPhone
             }
             if (imageCodecInfo != null)
             {
-                // Quality starts at 85 and is replaced by the 16-bit value of property 0x5090 when
-                // the image carries it. Any error while reading that property keeps 85. The same
-                // quality parameter is passed whatever the format.
+                // Quality starts at 85 and is replaced by the quality that the image's luminance
+                // table (property 0x5090) was made with, when the image carries it. Any error while
+                // reading that property keeps 85. The same quality parameter is passed whatever the
+                // format.
                 int algorithm = 85;
 
                 try
@@ -199,7 +203,10 @@ namespace PriviZo.Mobile.iPhone
                     }
                     if (item != null)
                     {
-                        algorithm = BitConverter.ToInt16(item.Value, 0);
+                        // The table's first entry is the standard table's 16 scaled by the
+                        // quality: scale = 5000 / quality below 50, else 200 - 2 * quality.
+                        int scale = BitConverter.ToInt16(item.Value, 0) * 100 / 16;
+                        algorithm = scale <= 100 ? (200 - scale) / 2 : 5000 / scale;
                     }
                 }
                 catch { }
@@ -276,7 +283,7 @@ namespace PriviZo.Mobile.iPhone
 
                                 break;
                             case 5:
-                                pic.RotateFlip(RotateFlipType.Rotate270FlipX);
+                                pic.RotateFlip(RotateFlipType.Rotate90FlipX);
                                 prop.Value[0] = 1;
                                 pic.SetPropertyItem(prop);
                                 SaveImage(pic, srcImg);
@@ -290,7 +297,7 @@ namespace PriviZo.Mobile.iPhone
 
                                 break;
                             case 7:
-                                pic.RotateFlip(RotateFlipType.Rotate90FlipX);
+                                pic.RotateFlip(RotateFlipType.Rotate270FlipX);
                                 prop.Value[0] = 1;
                                 pic.SetPropertyItem(prop);
                                 SaveImage(pic, srcImg);

@@ -391,7 +391,7 @@ namespace PriviZo.Mobile.iPhone
                 string cmd = "update [note] set title = '{0}'where ROWID = {1}";
                 SQLiteClass.ExecuteNoneQuery(string.Format(cmd, (SQLiteClass.ReplaceSQL(title)), rowid), this.notesConn, null, null, ref error);
 
-                result = true;
+                result = error == string.Empty;
             }
             catch
             {
@@ -738,8 +738,8 @@ namespace PriviZo.Mobile.iPhone
                     buffer = Resources._3X_notes;
                 }
 
-                // Writes the whole template resource to the path.
-                using (FileStream fs = new FileStream(path, FileMode.OpenOrCreate, FileAccess.Write))
+                // Writes the whole template resource to the path, in place of what it held.
+                using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write))
                 {
                     fs.Write(buffer, 0, buffer.Length);
                     fs.Flush();
@@ -845,11 +845,11 @@ namespace PriviZo.Mobile.iPhone
                     conn.Close();
                 }
 
-                // Rows inserted before a cancel stay only in the local copy. Returns true whether
-                // cancelled or not and whatever Sync returns.
+                // Rows inserted before a cancel stay only in the local copy. A cancelled restore
+                // returns true; a finished one returns whether Sync put it on the phone.
                 if (!cancel)
                 {
-                    this.Sync();
+                    return this.Sync();
                 }
                 return true;
             }

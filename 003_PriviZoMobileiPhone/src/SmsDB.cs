@@ -222,7 +222,12 @@ namespace PriviZo.Mobile.iPhone
                     try
                     {
                         // The download failed but the file exists on the phone, so the temp file
-                        // from the last download, if any, is opened instead.
+                        // from the last download, if any, is opened instead. Without one nothing
+                        // is opened, as an empty database would go over the phone's on Sync.
+                        if (!File.Exists(mstrSmsTempDB))
+                        {
+                            return false;
+                        }
                         string strConn = @"Data Source=" + mstrSmsTempDB + ";Version=3";
                         smsConn = SQLiteClass.GetSQLiteConnection(strConn);
                         RegFunc();
@@ -1727,7 +1732,7 @@ FROM [msg_group] ;";
                                 smsInfo.UnreadCount = 0;
                                 smsInfo.AddressList = new List<string>();
                                 smsInfo.MsgIdList = new List<int>();
-                                smsInfo.AddressList.Add(address);
+                                smsInfo.AddressList.Add(sformatAddress);
                                 smsInfo.MsgIdList.Add(rowid);
                                 DicSMInfo.Add(accordAddress, smsInfo);
                                 newGroupid++;
@@ -1821,7 +1826,7 @@ FROM [msg_group] ;";
                                 {
                                     DicSMInfo[fSimpleAddress].AddressList.Add(address);
                                 }
-                                DicSMInfo[fSimpleAddress].MsgIdList.Add(rowid);
+                                DicSMInfo[fSimpleAddress].MsgIdList.AddRange(DicSMInfo[key].MsgIdList);
                             }
                             else
                             {
@@ -1836,7 +1841,7 @@ FROM [msg_group] ;";
                                 smsInfo.AddressList = new List<string>();
                                 smsInfo.MsgIdList = new List<int>();
                                 smsInfo.AddressList.Add(address);
-                                smsInfo.MsgIdList.Add(rowid);
+                                smsInfo.MsgIdList.AddRange(DicSMInfo[key].MsgIdList);
                                 DicSMInfo.Add(fSimpleAddress, smsInfo);
                                 newGroupid++;
                             }
@@ -1924,8 +1929,8 @@ FROM [msg_group] ;";
                         else
                         {
                             // A single conversation stores its key, the normalized address, as its
-                            // member address. A multi-recipient group stores the addresses as they
-                            // appear in the messages.
+                            // member address. A multi-recipient group stores its addresses, which
+                            // are normalized the same way.
                             SQLiteClass.ExecuteNoneQuery(
                                     string.Format("insert into [group_member](group_id,address) values({0},'{1}');"
                                     , DicSMInfo[key].GroupID
@@ -2962,8 +2967,8 @@ FROM [msg_group] ;";
                     DataTable dtExists;
                     string whereValues;
 
-                    // Existing messages are compared on their member address normalized with
-                    // PhoneNumberFormat, their date, text and flags.
+                    // Existing messages are compared on their member address, their date, text and
+                    // flags; the addresses on both sides are normalized with PhoneNumberFormat.
                     strCmdText = "select x.ROWID,y.address,x.date,ifnull(x.text,'') as text,x.flags from [message] x left join [group_member] y on x.group_id = y.group_id";
                     dtExists = SQLiteClass.ExecuteSQL(strCmdText, smsConn, ref strMessage);
                     foreach (DataRow row in dtExists.Rows)
@@ -2979,7 +2984,7 @@ FROM [msg_group] ;";
 
                         where = "address='{0}'  and date={1} and text='{2}' and flags={3}";
                         whereValues = string.Format(where
-                            , SQLiteClass.ReplaceSQL(Common.DBConvertTo(row["address"], string.Empty))
+                            , SQLiteClass.ReplaceSQL(Common2.PhoneNumberFormat(Common.DBConvertTo(row["address"], string.Empty), true))
                             , Common.DBConvertTo<long>(row["date"], Common.GetPhoneTime(DateTime.Now))
                             , SQLiteClass.ReplaceSQL(Common.DBConvertTo(row["text"], string.Empty))
                             , Common.DBConvertTo<int>(row["flags"], 2));
@@ -3372,9 +3377,10 @@ FROM [msg_group] ;";
 
             try
             {
-                // Each call downloads the database again through Reload. Matches flags 2 or 0 with
-                // a suffix match on the number.
-                if (Reload())
+                // The database is loaded only when no copy is open, so edits not yet synced stay.
+                // Matches flags 2 or 0 with a suffix match on the number.
+                InstanceSmsConn();
+                if (smsConn != null)
                 {
                     string sql = string.Format(
                         "select address,text from message where (flags = 2 or flags = 0) and address like '%{0}'"

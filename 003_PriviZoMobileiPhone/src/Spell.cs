@@ -25,7 +25,7 @@ namespace PriviZo.Mobile.iPhone
             }
             // Leading quote and bracket marks are stripped, so titles such as 《...》 index by their
             // first real character.
-            content = content.TrimStart('《', '“', '（', '"', '&', '《', '(', '{', '<', '\'').Trim();
+            content = content.Trim().TrimStart('《', '“', '（', '"', '&', '《', '(', '{', '<', '\'').Trim();
             string result = string.Empty;
             if (content != "")
             {
