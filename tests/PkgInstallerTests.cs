@@ -2,7 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -134,7 +136,10 @@ namespace Backend.Tests
                 form.GetType().GetMethod("RegisterPxlFile", Inside).Invoke(form, new object[] { false });
                 using (RegistryKey command = Registry.ClassesRoot.OpenSubKey("PxlPackage File\\shell\\install\\command"))
                 {
-                    Assert.EndsWith(" /install %1", (string)command.GetValue(""));
+                    // The command line a double click makes, split into arguments as Windows does.
+                    string line = ((string)command.GetValue("")).Replace("%1", "/tmp/My Packages/NotePad.pxl");
+                    string[] args = Regex.Matches(line, "\"[^\"]*\"|\\S+").Cast<Match>().Select(m => m.Value.Trim('"')).ToArray();
+                    Assert.Equal(new[] { "/install", "/tmp/My Packages/NotePad.pxl" }, args.Skip(1));
                 }
                 Assert.Equal("DebPackage File", Registry.ClassesRoot.OpenSubKey(".deb").GetValue(""));
                 form.GetType().GetMethod("ClearRegisterPxlFile", Inside).Invoke(form, null);

@@ -292,8 +292,9 @@ namespace PkgInstaller
             {
                 // Argument 0 is the action, trimmed and lowercased, and argument 1 is the package
                 // path, trimmed and kept as given. Install handles Pxl and deb. Uninstall handles
-                // Pxl only. Any other type does nothing and the form still closes.
-                if (PkgInstaller.My.MyProject.Application.CommandLineArgs.Count > 0)
+                // Pxl only. Any other type does nothing and the form still closes, as it does when
+                // no package path is given.
+                if (PkgInstaller.My.MyProject.Application.CommandLineArgs.Count > 1)
                 {
                     try
                     {
@@ -331,6 +332,10 @@ namespace PkgInstaller
                         PublicModule.Log(ex.ToString());
                     }
                 }
+                else
+                {
+                    this.Close();
+                }
             }
         }
 
@@ -343,8 +348,9 @@ namespace PkgInstaller
             {
                 // The old "pxl_auto_file" class is removed. ".pxl" then points to the "PxlPackage
                 // File" class, whose view, install and uninstall verbs run this executable with
-                // /view, /install or /uninstall and the file as %1. Writing under ClassesRoot can
-                // fail without rights, and the catch below reports that.
+                // /view, /install or /uninstall and the file as "%1", quoted so that a path with
+                // spaces stays one argument. Writing under ClassesRoot can fail without rights, and
+                // the catch below reports that.
                 Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(".pxl");
                 rk.SetValue("", "PxlPackage File");
                 rk = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("pxl_auto_file", true);
@@ -360,15 +366,15 @@ namespace PkgInstaller
                 rk = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("PxlPackage File\\shell\\view");
                 rk.SetValue("", Language.GetString("Install.Label.CheckMessage"));
                 rk = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("PxlPackage File\\shell\\view\\command");
-                rk.SetValue("", m_AppPath + " /view %1");
+                rk.SetValue("", m_AppPath + " /view \"%1\"");
                 rk = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("PxlPackage File\\shell\\install");
                 rk.SetValue("", Language.GetString("Common.Label.Instal"));
                 rk = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("PxlPackage File\\shell\\install\\command");
-                rk.SetValue("", m_AppPath + " /install %1");
+                rk.SetValue("", m_AppPath + " /install \"%1\"");
                 rk = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("PxlPackage File\\shell\\uninstall");
                 rk.SetValue("", Language.GetString("Common.Label.UnInstal"));
                 rk = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("PxlPackage File\\shell\\uninstall\\command");
-                rk.SetValue("", m_AppPath + " /uninstall %1");
+                rk.SetValue("", m_AppPath + " /uninstall \"%1\"");
                 rk = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("PxlPackage File\\DefaultIcon");
                 // ",0" selects the first icon embedded in this executable.
                 rk.SetValue("", m_AppPath + ",0");
@@ -385,11 +391,11 @@ namespace PkgInstaller
                 rk = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("DebPackage File\\shell\\view");
                 rk.SetValue("", Language.GetString("Install.Label.CheckMessage"));
                 rk = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("DebPackage File\\shell\\view\\command");
-                rk.SetValue("", m_AppPath + " /view %1");
+                rk.SetValue("", m_AppPath + " /view \"%1\"");
                 rk = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("DebPackage File\\shell\\install");
                 rk.SetValue("", Language.GetString("Common.Label.Instal"));
                 rk = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("DebPackage File\\shell\\install\\command");
-                rk.SetValue("", m_AppPath + " /install %1");
+                rk.SetValue("", m_AppPath + " /install \"%1\"");
                 rk = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("DebPackage File\\DefaultIcon");
                 rk.SetValue("", m_AppPath + ",0");
 
@@ -867,6 +873,9 @@ namespace PkgInstaller
                 }
                 if (ndMobile.CopyToPhone(bufferfile, m_ndInstallerPickup))
                 {
+                    // As for the other requests, the wait ends after 30 seconds if the phone's
+                    // helper never takes the request away.
+                    double t = DateAndTime.Timer;
                     do
                     {
                         if (ndMobile.Exists(m_ndInstallerMessage))
@@ -919,7 +928,7 @@ namespace PkgInstaller
                         Thread.Sleep(10);
                         Application.DoEvents();
                     }
-                    while (ndMobile.Exists(m_ndInstallerPickup));
+                    while (ndMobile.Exists(m_ndInstallerPickup) && DateAndTime.Timer - t <= 30);
 
                     if (ndMobile.Exists(m_ndInstallerPickup) == false)
                         r = true;
