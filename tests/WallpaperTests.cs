@@ -124,20 +124,57 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void TheSitesSmsLinkSendsTheMessageThroughThePhone()
+        public void TheSitesSmsLinkSendsTheMessageThroughThePhoneWhenTheUserAgrees()
         {
             string sent = Path.Combine(phone.Folder, "sent-sms.txt");
-            using (Dialogs dialogs = new Dialogs().Answer("MessageBoxForm", DialogResult.OK))
+            using (Dialogs dialogs = new Dialogs().Answer("MessageBoxForm", DialogResult.Yes, DialogResult.OK, DialogResult.No))
             using (Form window = (Form)Activator.CreateInstance(typeof(PriviZo.Functions.Wallpaper.Wallpaper), phone.Device, new ResourceInterface()))
             {
                 window.Show();
                 WebBrowserNavigatingEventArgs link = new WebBrowserNavigatingEventArgs(new Uri("http://127.0.0.1/sms.aspx?action=sendsms&ServiceNumber=10086&SmsContent=Wallpaper%20ABC"), "");
                 window.GetType().GetMethod("webBrowser_Navigating", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { null, link });
                 Assert.True(link.Cancel);
-                Assert.Single(dialogs.Seen);
+                Assert.Equal(2, dialogs.Seen.Count);
+                Assert.EndsWith("10086\tWallpaper ABC", File.ReadAllLines(sent).Last());
+
+                // Answering no sends nothing.
+                link = new WebBrowserNavigatingEventArgs(new Uri("http://127.0.0.1/sms.aspx?action=sendsms&ServiceNumber=10010&SmsContent=Other"), "");
+                window.GetType().GetMethod("webBrowser_Navigating", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { null, link });
+                Assert.Equal(3, dialogs.Seen.Count);
+                Assert.EndsWith("10086\tWallpaper ABC", File.ReadAllLines(sent).Last());
                 window.Close();
             }
-            Assert.EndsWith("10086\tWallpaper ABC", File.ReadAllLines(sent).Last());
+        }
+
+        [Fact]
+        public void APictureThatCannotBeReadClosesTheWaitFormAndSaysSo()
+        {
+            string site = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(site);
+            File.WriteAllText(Path.Combine(site, "broken.jpg"), "no picture");
+            int port = SdkTests.FreePort();
+            using (Process server = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebServer.exe") + "\" \"" + site + "\" " + port) { UseShellExecute = false }))
+            using (Dialogs dialogs = new Dialogs().Answer("MessageBoxForm", DialogResult.OK, DialogResult.OK))
+            using (Form window = (Form)Activator.CreateInstance(typeof(PriviZo.Functions.Wallpaper.Wallpaper), phone.Device, new ResourceInterface()))
+            {
+                System.Threading.Thread.Sleep(1500);
+                window.Show();
+                // A preview link of the site.
+                WebBrowserNavigatingEventArgs link = new WebBrowserNavigatingEventArgs(new Uri("http://127.0.0.1:" + port + "/broken.jpg?pic_id=" + Guid.NewGuid().ToString("N") + "&action=preview"), "");
+                window.GetType().GetMethod("webBrowser_Navigating", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { null, link });
+                server.Kill();
+                Assert.Single(dialogs.Seen);
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is ndWaitForm && f.Visible);
+
+                // A lucky tab picture taken up to the phone.
+                ListView lucky = (ListView)window.GetType().GetField("lvwRandomPaper", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+                lucky.Items.Add(new ListViewItem("broken") { Tag = Path.Combine(site, "broken.jpg") }).Selected = true;
+                window.GetType().GetMethod("btnRandomUpPhone_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[] { null, EventArgs.Empty });
+                Assert.Equal(2, dialogs.Seen.Count);
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is ndWaitForm && f.Visible);
+                Assert.True(((ndGuiBaseForm)window).ControlsEnabled);
+                window.Close();
+            }
         }
     }
 }

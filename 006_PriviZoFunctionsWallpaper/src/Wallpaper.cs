@@ -175,6 +175,7 @@ namespace PriviZo.Functions.Wallpaper
             EnableControls();
             loadCurrentWallpaper();
 
+            timer.Dispose();
             timer = new Timer();
             timer.Enabled = true;
             timer.Tick += new EventHandler(timer_Tick);
@@ -250,6 +251,9 @@ namespace PriviZo.Functions.Wallpaper
 
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
+            // The phone outlives the window, so its handler goes; the clipboard timer stops.
+            ndMobile.ConnectEvent -= new iPhoneConnectEventHandler(ndMobile_ConnectEvent);
+            timer.Dispose();
             base.OnFormClosed(e);
         }
 
@@ -1055,7 +1059,10 @@ namespace PriviZo.Functions.Wallpaper
                         img.Dispose();
                         int imgIndex = -1;
                         Image smallImg = null;
-                        smallImg = Common.MakeThumbnail(Image.FromFile(smallWallpaperPath + getSmallImageName(name)), IMAGESIZE, IMAGESIZE, false);
+                        using (Image thumbnail = Image.FromFile(smallWallpaperPath + getSmallImageName(name)))
+                        {
+                            smallImg = Common.MakeThumbnail(thumbnail, IMAGESIZE, IMAGESIZE, false);
+                        }
                         if (smallImg != null)
                         {
                             imgIndex = imageListWallpaper.Images.Add(smallImg, System.Drawing.Color.White);
@@ -1427,6 +1434,9 @@ namespace PriviZo.Functions.Wallpaper
                 }
                 catch
                 {
+                    frmWait.ndClose();
+                    this.ControlsEnabled = true;
+                    MessageBox.Show(ndResource.Language.GetString("Common.Message.LoadFail"), ndResource.Language.GetString("Common.Message.Info"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
                 btnRandomUpPhone.Enabled = true;
                 btnGetRandom.Enabled = true;
@@ -1539,11 +1549,12 @@ namespace PriviZo.Functions.Wallpaper
             {
                 listLink.Add(tempUrl);
             }
+            ndWaitForm frmWait = null;
             try
             {
                 if (e.Url.ToString().ToLower().Contains(IDENTIFY_PREVIEW))
                 {
-                    ndWaitForm frmWait = new ndWaitForm();
+                    frmWait = new ndWaitForm();
                     frmWait.ShowAndSetText(ndResource.Language.GetString("Common.Message.PreviewData"));
                     Application.DoEvents();
                     currentNetworkImagePath = loadImages(e.Url.ToString(), frmWait,false);
@@ -1556,7 +1567,7 @@ namespace PriviZo.Functions.Wallpaper
                 {
                     if (!triggedBySetWallPaper)
                     {
-                        ndWaitForm frmWait = new ndWaitForm();
+                        frmWait = new ndWaitForm();
                         frmWait.ShowAndSetText(ndResource.Language.GetString("Common.Message.LoadingData"));
                         Application.DoEvents();
                         string saveName = loadImages(e.Url.ToString(), frmWait, false);
@@ -1588,7 +1599,7 @@ namespace PriviZo.Functions.Wallpaper
                     e.Cancel = true;
                     string phoneNumber = string.Empty;
                     string sendSMSContent = string.Empty;
-                    ndWaitForm frmWait = new ndWaitForm();
+                    frmWait = new ndWaitForm();
                     frmWait.ShowAndSetText(ndResource.Language.GetString("SMS.Label.SendingSMS"));
                     Application.DoEvents();
                     string tempString = e.Url.ToString();
@@ -1597,6 +1608,13 @@ namespace PriviZo.Functions.Wallpaper
                         string queryString = tempString.Substring(tempString.IndexOf("?") + 1);
                         phoneNumber = NetUtility.GetQueryValue(queryString, "ServiceNumber");
                         sendSMSContent = NetUtility.GetQueryValue(queryString, "SmsContent");
+                        // The page picks the number and the text, so nothing is sent unless the
+                        // user agrees to both.
+                        if (MessageBox.Show(string.Format(ndResource.Language.GetString("Wallpaper.Message.SendSMS"), phoneNumber, sendSMSContent), ndResource.Language.GetString("Common.Message.Info"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
+                        {
+                            frmWait.ndClose();
+                            return;
+                        }
                         string sendSMSResult = string.Empty;
                         List<string> listPhoneNumber = new List<string>();
                         listPhoneNumber.Add(phoneNumber);
@@ -1622,7 +1640,14 @@ namespace PriviZo.Functions.Wallpaper
                 }
             }
             catch
-            { }
+            {
+                // A picture that cannot be fetched or read closes the wait form and says so.
+                if (frmWait != null && !frmWait.IsDisposed)
+                {
+                    frmWait.ndClose();
+                }
+                MessageBox.Show(ndResource.Language.GetString("Common.Message.LoadFail"), ndResource.Language.GetString("Common.Message.Info"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            }
             finally
             {
                 lock (lockListLink)
