@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -54,6 +57,19 @@ namespace Backend.Tests
                 before = FunctionLog;
                 handler.UrlHandler("91mobile://?at=77&src=http%3a%2f%2f127.0.0.1%2ftheme.zip/");
                 Assert.Equal(before, FunctionLog);
+
+                // The calendar's export (07) and import (08) commands find the calendar window that
+                // is open already, one opened for the other direction.
+                foreach (string command in new[] { "07", "08" })
+                {
+                    using (Form calendar = (Form)Common2.LoadClass(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dlls", "Calendar.dll"), "CalendarListForm", new object[] { phone.Device, null, null, command == "08" }))
+                    {
+                        calendar.Show();
+                        before = FunctionLog;
+                        handler.UrlHandler("91mobile://?at=" + command + "&s=session" + command + "/");
+                        Assert.Equal("CalendarListForm.LoginService(session" + command + ")" + Environment.NewLine, FunctionLog.Substring(before.Length));
+                    }
+                }
             }
         }
 
@@ -97,10 +113,12 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void VersionsCompareCharacterByCharacter()
+        public void VersionsCompareTheirPartsAsNumbers()
         {
             WebCmdReg reg = new WebCmdReg();
             Assert.Equal(1, reg.CompareVersion("1.0.0.3", "1.0.0.2"));
+            Assert.Equal(1, reg.CompareVersion("1.0.0.10", "1.0.0.9"));
+            Assert.Equal(-1, reg.CompareVersion("1.2.0.0", "1.10.0.0"));
             Assert.Equal(-1, reg.CompareVersion("1.0.0.1", "1.0.0.2"));
             Assert.Equal(0, reg.CompareVersion("1.0.0.2", "1.0.0.2"));
             Assert.Equal(0, reg.CompareVersion("", "1.0.0.2"));
@@ -184,12 +202,138 @@ namespace Backend.Tests
                 manager.NewDownload("http://127.0.0.1:" + port + "/book.txt", saved, delegate (DownloadStates state, string src, string path, long time) { states.Add(state); });
                 manager.NewDownload("http://127.0.0.1:" + SdkTests.FreePort() + "/none.txt", saved + ".2", delegate (DownloadStates state, string src, string path, long time) { states.Add(state); });
                 Pump(() => states.Count == 2);
-                server.Kill();
                 Assert.Contains(DownloadStates.Successful, states);
                 Assert.Contains(DownloadStates.Failed, states);
                 Assert.Equal("a book", File.ReadAllText(saved));
                 Assert.False(File.Exists(saved + ".2"));
                 Assert.Single(dialogs.Seen);
+
+                // A batch with two books of one name, and a row whose address is queued already.
+                File.WriteAllText(Path.Combine(site, "other.txt"), "another book");
+                DataSet books = new DataSet();
+                books.Tables.Add().Columns.AddRange(new[] { new DataColumn("Address"), new DataColumn("bookname") });
+                books.Tables[0].Rows.Add("http://127.0.0.1:" + port + "/book.txt", "Tale");
+                books.Tables[0].Rows.Add("http://127.0.0.1:" + port + "/other.txt", "Tale");
+                books.Tables[0].Rows.Add("http://127.0.0.1:" + port + "/book.txt", "Again");
+                string shelf = Path.Combine(phone.Folder, "shelf");
+                Directory.CreateDirectory(shelf);
+                string paths = null;
+                manager.NewDownloadIds(books, shelf, delegate (DownloadStates state, string src, string path, long time) { paths = src; });
+                Pump(() => paths != null);
+                Assert.Equal(new[] { "Tale.ndz", "Tale_1.ndz" }, paths.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries).Select(Path.GetFileName).OrderBy(p => p));
+                Assert.Equal(new[] { "a book", "another book" }, Directory.GetFiles(shelf).Select(File.ReadAllText).OrderBy(t => t));
+
+                // Music to be a ringtone is named after its singer and title, in the download folder.
+                File.WriteAllText(Path.Combine(site, "song.mp3"), "music");
+                string ring = Path.Combine(Folder.TempFolder, "DownloadTempFolder", "Singer-Title.mp3");
+                File.Delete(ring);
+                WebCmdHandler.GetInstance(manager, phone.Device, new ResourceInterface()).DoDownLoadMusic("http://127.0.0.1:" + port + "/song.mp3", "Singer", "Album", "Title", true);
+                Pump(() => File.Exists(ring));
+                server.Kill();
+                Assert.Equal("music", File.ReadAllText(ring));
+            }
+        }
+
+        /// <summary>Serves LENGTH bytes to every request, a hundred bytes every DELAY milliseconds.</summary>
+        private static int SlowServer(int length, int delay)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(delegate ()
+            {
+                while (true)
+                {
+                    TcpClient client = listener.AcceptTcpClient();
+                    new Thread(delegate ()
+                    {
+                        try
+                        {
+                            using (client)
+                            using (NetworkStream stream = client.GetStream())
+                            {
+                                StreamReader request = new StreamReader(stream);
+                                while (!string.IsNullOrEmpty(request.ReadLine()))
+                                {
+                                }
+                                byte[] head = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: " + length + "\r\n\r\n");
+                                stream.Write(head, 0, head.Length);
+                                for (int sent = 0; sent < length; sent += 100)
+                                {
+                                    stream.Write(new byte[100], 0, 100);
+                                    Thread.Sleep(delay);
+                                }
+                            }
+                        }
+                        catch (IOException)
+                        {
+                            // The download was cancelled.
+                        }
+                    }) { IsBackground = true }.Start();
+                }
+            }) { IsBackground = true }.Start();
+            return ((IPEndPoint)listener.LocalEndpoint).Port;
+        }
+
+        [Fact]
+        public void TheDownloaderCancelsWhatItDropsAndStartsWhatWaits()
+        {
+            string slow = "http://127.0.0.1:" + SlowServer(1000, 2000) + "/", fast = "http://127.0.0.1:" + SlowServer(100, 0) + "/";
+            string folder = Path.Combine(phone.Folder, "downloads");
+            Directory.CreateDirectory(folder);
+            Dictionary<string, DownloadStates> ended = new Dictionary<string, DownloadStates>();
+            DownloadCompletedCallback done = delegate (DownloadStates state, string src, string path, long time) { lock (ended) { ended[src] = state; } };
+            HttpDownloader downloader = new HttpDownloader();
+
+            // Dropping all but the finished downloads cancels the running one.
+            downloader.StartDownload(null, slow + "a", Path.Combine(folder, "a"), false, null, done);
+            Pump(() => downloader.TaskRunningCount == 1);
+            downloader.Remove(DownloadStates.Successful, true);
+            Pump(() => ended.ContainsKey(slow + "a"));
+            Assert.Equal(DownloadStates.Cancelled, ended[slow + "a"]);
+
+            // At the limit, a download added while dropped ones still end starts once they have.
+            downloader.MaxTaskCount = 2;
+            downloader.StartDownload(null, slow + "b", Path.Combine(folder, "b"), false, null, done);
+            downloader.StartDownload(null, slow + "c", Path.Combine(folder, "c"), false, null, done);
+            Pump(() => downloader.TaskRunningCount == 2);
+            downloader.Remove(slow + "b");
+            downloader.Remove(slow + "c");
+            downloader.StartDownload(null, fast + "d", Path.Combine(folder, "d"), false, null, done);
+            Pump(() => ended.ContainsKey(fast + "d"));
+            Assert.True(ended.ContainsKey(fast + "d"));
+            Assert.Equal(DownloadStates.Successful, ended[fast + "d"]);
+        }
+
+        [Fact]
+        public void AnUploadWhoseRecordingFailsClosesItsWaitForm()
+        {
+            ServiceHelper service = new ServiceHelper();
+            int album = service.AddPicAlbum("Trip", 3);
+            string root = Path.Combine(phone.Folder, "ftp-upload");
+            Directory.CreateDirectory(root);
+            string picture = Path.Combine(phone.Folder, "hill.png");
+            new System.Drawing.Bitmap(20, 20).Save(picture);
+            string data = File.ReadAllText(ServiceHelper.DataFile);
+            // The FTP server the settings name (NetUtility.ini).
+            using (System.Diagnostics.Process server = FtpServer.Start(root, int.Parse(NetUtility.GetQueryValue("FtpServer").Split(':')[1])))
+            using (Dialogs dialogs = new Dialogs().Answer("MessageBoxForm", DialogResult.OK))
+            using (ImageUploadListForm form = new ImageUploadListForm(service, phone.Device, new ResourceInterface(), new List<string> { picture }))
+            {
+                form.Show();
+                ((ComboBox)form.GetType().GetField("cbbWebCategory", Inside).GetValue(form)).SelectedValue = album.ToString();
+                // The web service cannot record the pictures.
+                File.WriteAllText(ServiceHelper.DataFile, "no data");
+                try
+                {
+                    Assert.False((bool)form.GetType().GetMethod("DoUpload", Inside).Invoke(form, null));
+                }
+                finally
+                {
+                    File.WriteAllText(ServiceHelper.DataFile, data);
+                    server.Kill();
+                }
+                Assert.Single(dialogs.Seen);
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is ndWaitForm && f.Visible);
             }
         }
 

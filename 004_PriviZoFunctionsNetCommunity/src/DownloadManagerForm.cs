@@ -303,6 +303,7 @@ namespace PriviZo.Functions.NetCommunity
 
             Hashtable downStateHas = new Hashtable();
             object thisLock = new object();
+            List<string> savePathList = new List<string>();
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -315,20 +316,19 @@ namespace PriviZo.Functions.NetCommunity
                 // name_1, then name_2 and so on.
                 string savepath = saveDir.TrimEnd('\\') + @"\" + localName+".ndz";
                 int samecount = 1;
-                // File.Exists only sees files already on disk. Two rows with the same book name in
-                // one batch can both get the same free path, because neither file exists yet when
-                // the names are chosen.
-                while (File.Exists(savepath))//重名了.
+                // A path clashes with a file already on disk or with a path an earlier row of this
+                // batch was given, so two rows with the same book name get two paths.
+                while (File.Exists(savepath) || savePathList.Contains(savepath))//重名了.
                 {
                     savepath = saveDir.TrimEnd('\\') + @"\" + localName + "_"+samecount.ToString()+".ndz";
                     samecount = samecount + 1;
                 }
+                savePathList.Add(savepath);
 
                 if (!downloader.Contains(source))
                 {
-                    // Rows whose Address is already queued are skipped without being counted out
-                    // of rowsLenght, so the batch callback then waits for one more success than
-                    // can arrive.
+                    // Rows whose Address is already queued are skipped and counted out of
+                    // rowsLenght below, so the batch callback waits only for rows that can arrive.
                     AddTask(source, savepath, false,
                         new DownloadCompletedCallback(delegate(DownloadStates state, string srcPath, string savePath, long useTime)
                         {
@@ -336,6 +336,7 @@ namespace PriviZo.Functions.NetCommunity
                             // counter and table are only touched under this lock.
                             lock (thisLock)
                             {
+                                mytotalusetime += useTime;
                                 if (state == DownloadStates.Successful)
                                 {
                                     // Only successful downloads are added, keyed by save path.
@@ -356,7 +357,7 @@ namespace PriviZo.Functions.NetCommunity
                                 {
                                     // Joined paths end with a trailing '|', for example
                                     // "a.ndz|b.ndz|". If every row fails, the string is empty and
-                                    // the callback still reports Successful.
+                                    // the callback reports Failed.
                                     string savePaths = "";
                                     foreach (string keys in downStateHas.Keys)
                                     {
@@ -367,11 +368,18 @@ namespace PriviZo.Functions.NetCommunity
                                     }
                                     if (callback != null)
                                     {
-                                        callback(DownloadStates.Successful, savePaths, saveDir, mytotalusetime);
+                                        callback(downStateHas.Count > 0 ? DownloadStates.Successful : DownloadStates.Failed, savePaths, saveDir, mytotalusetime);
                                     }
                                 }
                             }
                         }), fileName);
+                }
+                else
+                {
+                    lock (thisLock)
+                    {
+                        rowsLenght--;
+                    }
                 }
             }
         }
@@ -619,7 +627,8 @@ namespace PriviZo.Functions.NetCommunity
             if (instance.Visible)
             {
                 // Toggling TopMost brings an already visible window to the front without leaving
-                // it always on top.
+                // it always on top; a minimized one is restored first.
+                instance.WindowState = FormWindowState.Normal;
                 instance.TopMost = true;
                 instance.Activate();
                 instance.TopMost = false;

@@ -135,7 +135,8 @@ namespace PriviZo.Functions.NetCommunity
                         {
                             if (taskDic[s].State != state)
                             {
-                                if (state == DownloadStates.Downloading)
+                                // A running task is cancelled before it is dropped.
+                                if (taskDic[s].State == DownloadStates.Downloading)
                                 {
                                     taskDic[s].Cancel();
                                 }
@@ -217,7 +218,7 @@ namespace PriviZo.Functions.NetCommunity
 
                     if (taskDic[s].State == DownloadStates.Waitting)
                     {
-                        taskRunningCount++;
+                        Interlocked.Increment(ref taskRunningCount);
                         // The handler is attached at each start, so the running count drops when
                         // that task's thread ends.
                         taskDic[s].TaskFinished += new EventHandler(HttpDownloader_TaskFinished);
@@ -227,7 +228,7 @@ namespace PriviZo.Functions.NetCommunity
             }
 
             // The timer stops itself once fewer than maxTaskCount tasks are stored; it is started
-            // again only by StartDownload, Remove or Cancel.
+            // again by StartDownload, Remove, Cancel and the end of a running task.
             if (taskDic.Count < maxTaskCount)
             {
                 timer.Stop();
@@ -238,11 +239,12 @@ namespace PriviZo.Functions.NetCommunity
         {
             // The count is clamped at zero because CancelAll resets it to zero while cancelled
             // threads still raise TaskFinished later.
-            taskRunningCount--;
-            if (taskRunningCount < 0)
+            if (Interlocked.Decrement(ref taskRunningCount) < 0)
             {
                 taskRunningCount = 0;
             }
+            // A task left waiting at the limit starts once this one has ended.
+            timer.Start();
         }
 
         #endregion

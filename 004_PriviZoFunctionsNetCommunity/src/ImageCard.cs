@@ -282,17 +282,17 @@ namespace PriviZo.Functions.NetCommunity
             int NewWidth = MaxWidth;
             int NewHeight = MaxHeight;
             //如果宽高比预览框大，则将图片大小化小
-            if (objImage.Height > MaxSize.Width || objImage.Width > MaxSize.Height)
+            if (objImage.Height > MaxSize.Height || objImage.Width > MaxSize.Width)
             {
                 if (objImage.Height < objImage.Width)
                 {
-                    NewWidth = (int)(objImage.Width / ((float)objImage.Height / (float)MaxSize.Width));
+                    NewWidth = (int)(objImage.Width / ((float)objImage.Height / (float)MaxSize.Height));
                     NewHeight = MaxSize.Height;
                 }
                 else
                 {
                     NewWidth = MaxSize.Width;
-                    NewHeight = (int)(objImage.Height / ((float)objImage.Width / (float)MaxSize.Height));
+                    NewHeight = (int)(objImage.Height / ((float)objImage.Width / (float)MaxSize.Width));
 
                 }
                 // GetThumbnailImage returns a new image, so the caller's image is left unchanged.

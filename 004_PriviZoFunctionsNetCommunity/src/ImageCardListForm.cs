@@ -203,54 +203,63 @@ namespace PriviZo.Functions.NetCommunity
             int failCount = 0;
             ndWaitForm wait = new ndWaitForm(icCount);
             wait.ShowAndSetText(ndResource.Language.GetString("Photos.Message.UploadingPhoto"), 0);
-            for (int i = 0; i < icList.Count; i++)
+            try
             {
-                file = icList[i].Tag.ToString();
-                // Remote path is "upload/<album date>/<albumid / 100>/<albumid>/<new guid><ext>".
-                // For album 1234 added on 2013-05-02, a .jpg becomes
-                // upload/2013-05-02/12/1234/<guid>.jpg. The guid keeps two photos with the same
-                // file name from overwriting each other.
-                fileName = "upload/" + addTime + "/" + filePath + "/" + albumid.ToString() + "/" + Guid.NewGuid().ToString() + Path.GetExtension(file);
-                UploadCode uResult = FTP.UploadAsync(file, fileName);
-                if (uResult != UploadCode.Success)
+                for (int i = 0; i < icList.Count; i++)
                 {
-                    failCount++;
+                    file = icList[i].Tag.ToString();
+                    // Remote path is "upload/<album date>/<albumid / 100>/<albumid>/<new guid><ext>".
+                    // For album 1234 added on 2013-05-02, a .jpg becomes
+                    // upload/2013-05-02/12/1234/<guid>.jpg. The guid keeps two photos with the same
+                    // file name from overwriting each other.
+                    fileName = "upload/" + addTime + "/" + filePath + "/" + albumid.ToString() + "/" + Guid.NewGuid().ToString() + Path.GetExtension(file);
+                    UploadCode uResult = FTP.UploadAsync(file, fileName);
+                    if (uResult != UploadCode.Success)
+                    {
+                        failCount++;
+                    }
+                    else
+                    {
+                        successCount++;
+                        DataRow row = addTable.NewRow();
+                        row["albumid"] = albumid;
+                        row["name"] = icList[i].TextName;
+                        row["position"] = icList[i].TextLocation;
+                        // The service receives the remote path that was just written, so a row is
+                        // added only after its FTP upload succeeds. Failed files are counted and left
+                        // out of the table.
+                        row["address"] = fileName;
+                        row["taglist"] = icList[i].TextInfo;
+                        addTable.Rows.Add(row);
+                    }
+                    wait.ShowAndSetText(ndResource.Language.GetString("Photos.Message.UploadingPhoto"), successCount + failCount);
                 }
-                else
+                int count = 0;
+                if (addTable.Rows.Count > 0)
                 {
-                    successCount++;
-                    DataRow row = addTable.NewRow();
-                    row["albumid"] = albumid;
-                    row["name"] = icList[i].TextName;
-                    row["position"] = icList[i].TextLocation;
-                    // The service receives the remote path that was just written, so a row is
-                    // added only after its FTP upload succeeds. Failed files are counted and left
-                    // out of the table.
-                    row["address"] = fileName;
-                    row["taglist"] = icList[i].TextInfo;
-                    addTable.Rows.Add(row);
+                    // All successful photos are registered in one call once every upload has finished.
+                    // The count the service returns, not successCount, is what the success message
+                    // shows.
+                    count = Service.AddPic(addTable);
+                    System.Threading.Thread.Sleep(2000);
+                    wait.Close();
+                    MessageBox.Show(
+                                string.Format(ndResource.Language.GetString("Photos.Message.UploadPhotoSuccess"), count),
+                                ndResource.Language.GetString("Common.Message.Info")
+                                , MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+                    // True means at least one file reached the server, even if others failed or the
+                    // service registered none.
+                    return true;
                 }
-                wait.ShowAndSetText(ndResource.Language.GetString("Photos.Message.UploadingPhoto"), successCount + failCount);
-            }
-            int count = 0;
-            if (addTable.Rows.Count > 0)
-            {
-                // All successful photos are registered in one call once every upload has finished.
-                // The count the service returns, not successCount, is what the success message
-                // shows.
-                count = Service.AddPic(addTable);
-                System.Threading.Thread.Sleep(2000);
                 wait.Close();
-                MessageBox.Show(
-                            string.Format(ndResource.Language.GetString("Photos.Message.UploadPhotoSuccess"), count),
-                            ndResource.Language.GetString("Common.Message.Info")
-                            , MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-                // True means at least one file reached the server, even if others failed or the
-                // service registered none.
-                return true;
+                return false;
             }
-            wait.Close();
-            return false;
+            catch
+            {
+                // An error closes the wait form before it goes on to the caller.
+                wait.Close();
+                throw;
+            }
         }
         private string GetAddTime(DataTable table, int albumid)
         {

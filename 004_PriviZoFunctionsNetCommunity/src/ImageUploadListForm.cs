@@ -99,7 +99,7 @@ namespace PriviZo.Functions.NetCommunity
             base.InitControls();
 
             //FTP初始化服务的组件
-            if (!FTP.InitFtpComponent()) { this.Close(); }
+            if (!FTP.InitFtpComponent()) { waitForm.ndClose(); this.Close(); return; }
             // Server, user name and password are read from the application's query settings by
             // key.
             if (!FTP.IsConnected) { FTP.Connect(NetUtility.GetQueryValue("FtpServer"), NetUtility.GetQueryValue("FtpName"), NetUtility.GetQueryValue("FtpPws")); }
@@ -354,65 +354,74 @@ namespace PriviZo.Functions.NetCommunity
             ndWaitForm waitForm = new ndWaitForm(count);
             waitForm.ShowAndSetText(ndResource.Language.GetString("Photos.Message.UploadingPhoto"), 0);
 
-            for (int i = 0; i < icList.Count; i++)
+            try
             {
-                localPath = icList[i].Tag.ToString();
-                // Remote path is upload/{album AddTime as yyyy-MM-dd}/{albumid /
-                // 100}/{albumid}/{new Guid}{original extension}, so two uploads of the same file
-                // never share a name.
-                remotePath = "upload/" + dateFladr + "/" + userFlder + "/" + albumid.ToString() + "/" + Guid.NewGuid().ToString() + Path.GetExtension(localPath);
-
-                UploadCode res= FTP.UploadAsync(localPath, remotePath );
-                if(res!=UploadCode.Success)
+                for (int i = 0; i < icList.Count; i++)
                 {
-                    failCount++;
+                    localPath = icList[i].Tag.ToString();
+                    // Remote path is upload/{album AddTime as yyyy-MM-dd}/{albumid /
+                    // 100}/{albumid}/{new Guid}{original extension}, so two uploads of the same file
+                    // never share a name.
+                    remotePath = "upload/" + dateFladr + "/" + userFlder + "/" + albumid.ToString() + "/" + Guid.NewGuid().ToString() + Path.GetExtension(localPath);
+
+                    UploadCode res= FTP.UploadAsync(localPath, remotePath );
+                    if(res!=UploadCode.Success)
+                    {
+                        failCount++;
+                    }
+                    else
+                    {
+                        successCount++;
+
+                    // Only files whose FTP upload succeeded get a row, so the service records just
+                    // those; failed files are counted for progress and otherwise dropped.
+                    DataRow dr = dt.NewRow();
+                    dr["albumid"] = albumid;
+                    dr["name"] = icList[i].TextName;
+                    dr["position"] = icList[i].TextLocation;
+                    dr["address"] = remotePath;
+                    dr["taglist"] = icList[i].TextInfo;
+                    dt.Rows.Add(dr);
+                    }
+
+                // successCount + failCount always equals i + 1, so the progress bar advances once per
+                // file whatever the outcome.
+                waitForm.ShowAndSetText(ndResource.Language.GetString("Photos.Message.UploadingPhoto"), successCount+failCount);                
+                }
+
+                // True means at least one file was uploaded and recorded; if every upload failed,
+                // nothing is sent to the service and the caller shows the failure message.
+                if (dt.Rows.Count > 0)
+                {                
+                    // The number shown to the user is the count returned by the service, which may
+                    // differ from successCount.
+                    int tipPicCount = Service.AddPic(dt);
+
+                    // Blocks the UI thread for two seconds before the wait form closes.
+                    System.Threading.Thread.Sleep(2000);
+                    waitForm.Close();
+
+                    MessageBox.Show(String.Format(ndResource.Language.GetString("Photos.Message.UploadPhotoSuccess"),
+                    tipPicCount),
+                    ndResource.Language.GetString("Common.Message.Info"),
+                    MessageBoxButtons.OK,
+                    MessageBoxIcon.Information,
+                    MessageBoxDefaultButton.Button1
+                    );
+
+                    return true;
                 }
                 else
                 {
-                    successCount++;
-
-                // Only files whose FTP upload succeeded get a row, so the service records just
-                // those; failed files are counted for progress and otherwise dropped.
-                DataRow dr = dt.NewRow();
-                dr["albumid"] = albumid;
-                dr["name"] = icList[i].TextName;
-                dr["position"] = icList[i].TextLocation;
-                dr["address"] = remotePath;
-                dr["taglist"] = icList[i].TextInfo;
-                dt.Rows.Add(dr);
+                    waitForm.Close();
+                    return false;
                 }
-
-            // successCount + failCount always equals i + 1, so the progress bar advances once per
-            // file whatever the outcome.
-            waitForm.ShowAndSetText(ndResource.Language.GetString("Photos.Message.UploadingPhoto"), successCount+failCount);                
             }
-
-            // True means at least one file was uploaded and recorded; if every upload failed,
-            // nothing is sent to the service and the caller shows the failure message.
-            if (dt.Rows.Count > 0)
-            {                
-                // The number shown to the user is the count returned by the service, which may
-                // differ from successCount.
-                int tipPicCount = Service.AddPic(dt);
-
-                // Blocks the UI thread for two seconds before the wait form closes.
-                System.Threading.Thread.Sleep(2000);
-                waitForm.Close();
-
-                MessageBox.Show(String.Format(ndResource.Language.GetString("Photos.Message.UploadPhotoSuccess"),
-                tipPicCount),
-                ndResource.Language.GetString("Common.Message.Info"),
-                MessageBoxButtons.OK,
-                MessageBoxIcon.Information,
-                MessageBoxDefaultButton.Button1
-                );
-
-                return true;
-            }
-            else
+            catch
             {
+                // An error closes the wait form before it goes on to the caller.
                 waitForm.Close();
-                return false;
+                throw;
             }
 
             

@@ -290,7 +290,7 @@ namespace PriviZo.Functions.NetCommunity
                 
                 if (!string.IsNullOrEmpty(newFileName))
                 {
-                    newPath = path.Replace(oldFileName, newFileName);
+                    newPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(path), newFileName + System.IO.Path.GetExtension(path));
                     try
                     {
                         string newFileName2 = System.IO.Path.GetFileName(newPath);

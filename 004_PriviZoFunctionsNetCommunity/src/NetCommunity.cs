@@ -463,14 +463,16 @@ namespace PriviZo.Functions.NetCommunity
         {
             if (ver1.Length > 0 && ver2.Length > 0)
             {
-                int maxLen = ver1.Length > ver2.Length ? ver2.Length : ver1.Length;
+                // The parts between the dots compare as numbers, so 1.0.0.10 is above 1.0.0.9.
+                string[] parts1 = ver1.Split('.'), parts2 = ver2.Split('.');
+                int maxLen = parts1.Length > parts2.Length ? parts2.Length : parts1.Length;
                 for (int index = 0; index < maxLen; index++)
                 {
-                    if (Conversion.Val(ver1[index]) < Conversion.Val(ver2[index]))
+                    if (Conversion.Val(parts1[index]) < Conversion.Val(parts2[index]))
                     {
                         return -1;
                     }
-                    else if (Conversion.Val(ver1[index]) > Conversion.Val(ver2[index]))
+                    else if (Conversion.Val(parts1[index]) > Conversion.Val(parts2[index]))
                     {
                         return 1;
                     }
@@ -505,9 +507,9 @@ namespace PriviZo.Functions.NetCommunity
                         }
                     }
                     catch { }                 
-                    // OpenOrCreate writes over the existing file from the start. A write failure
-                    // is ignored and registration of the keys still goes ahead.
-                    using (FileStream fs = new FileStream(launcherPath, FileMode.OpenOrCreate, FileAccess.Write))
+                    // Create writes the file anew, in place of what it held. A write failure is
+                    // ignored and registration of the keys still goes ahead.
+                    using (FileStream fs = new FileStream(launcherPath, FileMode.Create, FileAccess.Write))
                     {                    
                         byte[] buff = Properties.Resources._91Mobile;
                         fs.Write(buff, 0, buff.Length);                    

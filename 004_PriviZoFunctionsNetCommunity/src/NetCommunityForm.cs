@@ -746,12 +746,14 @@ namespace PriviZo.Functions.NetCommunity
                             System.Threading.Thread.Sleep(1000);
                         }
 
-
+                        // A new worker for each address, so the handlers of earlier ones do not run
+                        // again; the browser is set on its own thread.
+                        worker = new BackgroundWorker();
                         worker.DoWork += new DoWorkEventHandler(delegate(object sender, DoWorkEventArgs e)
                         {
                             try
                             {
-                                myBrowser.Url = new System.Uri(url);
+                                myBrowser.Invoke(new MethodInvoker(delegate { myBrowser.Url = new System.Uri(url); }));
                             }
                             catch { }
                         });

@@ -293,10 +293,10 @@ namespace PriviZo.Functions.NetCommunity
 							// and every non-match deselected.
 							if (!blnFlag)
 							{
-								lvw_Contact.Items[li.Name].EnsureVisible();
+								li.EnsureVisible();
 							}
 
-							lvw_Contact.Items[li.Name].Selected = true;
+							li.Selected = true;
 							blnFlag = true;
 						}
 						else
@@ -312,9 +312,9 @@ namespace PriviZo.Functions.NetCommunity
 						{
 							if (!blnFlag)
 							{
-								lvw_Contact.Items[li.Name].EnsureVisible();
+								li.EnsureVisible();
 							}
-							lvw_Contact.Items[li.Name].Selected = true;
+							li.Selected = true;
 							blnFlag = true;
 						}
 						else
@@ -331,9 +331,9 @@ namespace PriviZo.Functions.NetCommunity
 						{
 							if (!blnFlag)
 							{
-								lvw_Contact.Items[li.Name].EnsureVisible();
+								li.EnsureVisible();
 							}
-							lvw_Contact.Items[li.Name].Selected = true;
+							li.Selected = true;
 							blnFlag = true;
 						}
 						else
@@ -393,6 +393,11 @@ namespace PriviZo.Functions.NetCommunity
 
 		private void btn_Send_Click(object sender, EventArgs e)
 		{
+			// A click that arrives while a send is running starts no second one.
+			if (isSending)
+			{
+				return;
+			}
 			List<string> iList = new List<string>();
 			string s = txt_Content.Text.Trim();
 			string ret = "";
@@ -422,7 +427,10 @@ namespace PriviZo.Functions.NetCommunity
 					// the call blocks.
 					System.Windows.Forms.Application.DoEvents();
 					count = iList.Count;
+					// The send pumps window messages, so the form must not close meanwhile.
+					isSending = true;
 					ndMobile.SendSMS(iList, s, ref ret, new SendingSMSDelegate(SendingMsgCallback));
+					isSending = false;
 					int failCount = 0; ;
 					if (ret != string.Empty)
 					{
@@ -454,7 +462,10 @@ namespace PriviZo.Functions.NetCommunity
 				catch
 				{
 					// Any exception from the send, or from the summary steps, shows one generic
-					// failure message and leaves the dialog open.
+					// failure message and leaves the dialog open, with the contact list in front.
+					isSending = false;
+					ndPnlProgress.SendToBack();
+					ndPnlProgress.Visible = false;
 					System.Windows.Forms.MessageBox.Show(ndResource.Language.GetString("SMS.Message.SendFail"),
 						ndResource.Language.GetString("Common.Message.Error"), System.Windows.Forms.MessageBoxButtons.OK,
 						System.Windows.Forms.MessageBoxIcon.Error);

@@ -727,7 +727,7 @@ namespace PriviZo.Functions.NetCommunity
                 object o = null;
                 foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms)
                 {
-                    if (f.GetType().Name == "NoteListForm")
+                    if (f.GetType().Name == "CalendarListForm")
                     {
                         f.Activate();
                         o = f;
@@ -784,7 +784,7 @@ namespace PriviZo.Functions.NetCommunity
                 object o = null;
                 foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms)
                 {
-                    if (f.GetType().Name == "NoteListForm")
+                    if (f.GetType().Name == "CalendarListForm")
                     {
                         f.Activate();
                         o = f;
@@ -1035,7 +1035,7 @@ namespace PriviZo.Functions.NetCommunity
                     {
                         if (isSetRing)//直接设铃声
                         {
-                            string newName = Path.GetDirectoryName(savePath) + GetFileName(savePath, singer, title);
+                            string newName = Path.Combine(Path.GetDirectoryName(savePath), GetFileName(savePath, singer, title));
                             try
                             {
                                 if (File.Exists(newName))

@@ -46,6 +46,7 @@ namespace PriviZo.Functions.NetCommunity
             // The name and access level are filled in even when the dialog was cancelled, so the
             // caller must check the result before using them. The name is returned untrimmed.
             accessType = form.accessType;
+            form.Dispose();
 
             return result;
         }
