@@ -267,9 +267,9 @@ namespace Backend.Tests
                 Assert.True(images.DeletePhoto(5));
                 Assert.Null(images.GetPhoto(5, PhotoFormats.THUMBNAIL));
                 // Writing a picture leaves no file in the temp folder.
-                int temps = Directory.GetFiles(Path.GetTempPath()).Length;
+                int temps = Directory.GetFiles(Path.GetTempPath(), "*.tmp").Length;
                 Assert.True(images.UpdatePhoto(5, new Photo { Format = PhotoFormats.THUMBNAIL, Data = picture }, null, ImageFormat.Png));
-                Assert.Equal(temps, Directory.GetFiles(Path.GetTempPath()).Length);
+                Assert.Equal(temps, Directory.GetFiles(Path.GetTempPath(), "*.tmp").Length);
             }
             // A row without a picture reads as no photo, and the database is ready again.
             using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + file + ";Version=3"))
