@@ -192,10 +192,9 @@ namespace Backend.Tests
             Directory.CreateDirectory(site);
             File.WriteAllText(Path.Combine(site, "book.txt"), "a book");
             int port = SdkTests.FreePort();
-            using (System.Diagnostics.Process server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebServer.exe") + "\" \"" + site + "\" " + port) { UseShellExecute = false }))
+            using (System.Diagnostics.Process server = WebSite.Start(site, port))
             using (Dialogs dialogs = new Dialogs().Answer("MessageBoxForm", DialogResult.OK))
             {
-                Thread.Sleep(1500);
                 DownloadManagerForm manager = DownloadManagerForm.GetInstance(phone.Device, new ResourceInterface());
                 List<DownloadStates> states = new List<DownloadStates>();
                 string saved = Path.Combine(phone.Folder, "book.txt");

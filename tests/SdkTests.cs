@@ -179,17 +179,31 @@ namespace Backend.Tests
         }
     }
 
+    /// <summary>The web stand-in (WebServer.exe) serving a folder on 127.0.0.1.</summary>
+    internal static class WebSite
+    {
+        public static Process Start(string folder, int port)
+        {
+            return FtpServer.Answering(Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebServer.exe") + "\" \"" + folder + "\" " + port) { UseShellExecute = false }), port);
+        }
+    }
+
     /// <summary>Debian's pyftpdlib serving a folder on 127.0.0.1 as the user privizo.</summary>
     internal static class FtpServer
     {
         public static Process Start(string root, int port)
         {
-            Process server = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + port + " -w -d " + root + " -u privizo -P privizo")
+            return Answering(Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + port + " -w -d " + root + " -u privizo -P privizo")
             {
                 UseShellExecute = false,
                 RedirectStandardError = true,
                 RedirectStandardOutput = true
-            });
+            }), port);
+        }
+
+        /// <summary>The server, once its port takes connections (five seconds at most).</summary>
+        public static Process Answering(Process server, int port)
+        {
             for (int i = 0; i < 50; i++)
             {
                 try

@@ -105,10 +105,9 @@ namespace Backend.Tests
                 Directory.Delete(randomFolder, true);
             }
 
-            using (Process server = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebServer.exe") + "\" \"" + site + "\" 80") { UseShellExecute = false }))
+            using (Process server = WebSite.Start(site, 80))
             using (Form window = (Form)Activator.CreateInstance(typeof(PriviZo.Functions.Wallpaper.Wallpaper), phone.Device, new ResourceInterface()))
             {
-                System.Threading.Thread.Sleep(1500);
                 window.Show();
                 object random = window.GetType().GetField("btnGetRandom", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
                 window.GetType().GetMethod("GetRandomWallpaper", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new[] { random });
@@ -153,11 +152,10 @@ namespace Backend.Tests
             Directory.CreateDirectory(site);
             File.WriteAllText(Path.Combine(site, "broken.jpg"), "no picture");
             int port = SdkTests.FreePort();
-            using (Process server = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebServer.exe") + "\" \"" + site + "\" " + port) { UseShellExecute = false }))
+            using (Process server = WebSite.Start(site, port))
             using (Dialogs dialogs = new Dialogs().Answer("MessageBoxForm", DialogResult.OK, DialogResult.OK))
             using (Form window = (Form)Activator.CreateInstance(typeof(PriviZo.Functions.Wallpaper.Wallpaper), phone.Device, new ResourceInterface()))
             {
-                System.Threading.Thread.Sleep(1500);
                 window.Show();
                 // A preview link of the site.
                 WebBrowserNavigatingEventArgs link = new WebBrowserNavigatingEventArgs(new Uri("http://127.0.0.1:" + port + "/broken.jpg?pic_id=" + Guid.NewGuid().ToString("N") + "&action=preview"), "");
