@@ -2,7 +2,7 @@ using System;
 using System.Data.SQLite;
 using System.Data;
 using System.Collections.Generic;
-using SQLiteDalsaRio = PriviZo.SDK.Utility.SQLiteClass;
+using PriviZo.SDK.Utility;
 
 namespace PriviZo.Mobile.iPhone
 {
@@ -64,24 +64,24 @@ namespace PriviZo.Mobile.iPhone
             , int creationDate, int modificationDate, string compositeNameFallback)
         {
 
-			first = SQLiteDalsaRio.ReplaceSQL(first);
-			last = SQLiteDalsaRio.ReplaceSQL(last);
-			middle = SQLiteDalsaRio.ReplaceSQL(middle);
+			first = SQLiteClass.ReplaceSQL(first);
+			last = SQLiteClass.ReplaceSQL(last);
+			middle = SQLiteClass.ReplaceSQL(middle);
 
-			firstPhonetic = SQLiteDalsaRio.ReplaceSQL(firstPhonetic);
-			middlePhonetic = SQLiteDalsaRio.ReplaceSQL(middlePhonetic);
-			lastPhonetic = SQLiteDalsaRio.ReplaceSQL(lastPhonetic);
-			organization = SQLiteDalsaRio.ReplaceSQL(organization);
+			firstPhonetic = SQLiteClass.ReplaceSQL(firstPhonetic);
+			middlePhonetic = SQLiteClass.ReplaceSQL(middlePhonetic);
+			lastPhonetic = SQLiteClass.ReplaceSQL(lastPhonetic);
+			organization = SQLiteClass.ReplaceSQL(organization);
 
-			department = SQLiteDalsaRio.ReplaceSQL(department);
-			note = SQLiteDalsaRio.ReplaceSQL(note);
-			birthday = SQLiteDalsaRio.ReplaceSQL(birthday);
-			jobTitle = SQLiteDalsaRio.ReplaceSQL(jobTitle);
+			department = SQLiteClass.ReplaceSQL(department);
+			note = SQLiteClass.ReplaceSQL(note);
+			birthday = SQLiteClass.ReplaceSQL(birthday);
+			jobTitle = SQLiteClass.ReplaceSQL(jobTitle);
 
-			nickName = SQLiteDalsaRio.ReplaceSQL(nickName);
-			prefix = SQLiteDalsaRio.ReplaceSQL(prefix);
-			suffix = SQLiteDalsaRio.ReplaceSQL(suffix);
-			compositeNameFallback = SQLiteDalsaRio.ReplaceSQL(compositeNameFallback);
+			nickName = SQLiteClass.ReplaceSQL(nickName);
+			prefix = SQLiteClass.ReplaceSQL(prefix);
+			suffix = SQLiteClass.ReplaceSQL(suffix);
+			compositeNameFallback = SQLiteClass.ReplaceSQL(compositeNameFallback);
 			
             string err = String.Empty;
             string sql = "UPDATE ABPerson SET ";
@@ -232,7 +232,7 @@ namespace PriviZo.Mobile.iPhone
 
             sql += " WHERE ROWID =" + rowId;
 
-            int count = SQLiteDalsaRio.ExecuteNoneQuery(sql, addressBookConn, null, null, ref err);
+            int count = SQLiteClass.ExecuteNoneQuery(sql, addressBookConn, null, null, ref err);
 
             // Returns false when no row has this ROWID, as well as when the statement fails.
             if (count > 0)
@@ -255,7 +255,7 @@ namespace PriviZo.Mobile.iPhone
         /// <returns></returns>
         public bool EditABMultiValue(int UID, int property, int label, string value)
         {
-			value = SQLiteDalsaRio.ReplaceSQL(value);
+			value = SQLiteClass.ReplaceSQL(value);
 			string err = String.Empty;
 
             string sql = "UPDATE ABMultiValue ";
@@ -263,7 +263,7 @@ namespace PriviZo.Mobile.iPhone
             sql += " value = '" + value + "'";
             sql += " WHERE UID = " + UID;
 
-            int count = SQLiteDalsaRio.ExecuteNoneQuery(sql, addressBookConn, null, null, ref err);
+            int count = SQLiteClass.ExecuteNoneQuery(sql, addressBookConn, null, null, ref err);
 
 			// keep ABPhoneLastFour in step when property is 3
 			if (property == 3)
@@ -276,7 +276,7 @@ namespace PriviZo.Mobile.iPhone
 				string phoneLastFourSql = "UPDATE ABPhoneLastFour";
 				phoneLastFourSql += " SET value ='" + phoneLastFourStr + "'";
 				phoneLastFourSql += " WHERE multivalue_id = " + UID;
-				SQLiteDalsaRio.ExecuteNoneQuery(phoneLastFourSql, addressBookConn, null, null, ref phoneLastFourErr);
+				SQLiteClass.ExecuteNoneQuery(phoneLastFourSql, addressBookConn, null, null, ref phoneLastFourErr);
 			}
 
             if (count > 0)
@@ -293,7 +293,7 @@ namespace PriviZo.Mobile.iPhone
 
         public bool EditABMultiValueEntry(int UID, string keyLabel, string value)
         {
-			value = SQLiteDalsaRio.ReplaceSQL(value);
+			value = SQLiteClass.ReplaceSQL(value);
             string err = String.Empty;
 
 			// The key is looked up by its stored text, and a missing key is added first.
@@ -338,17 +338,17 @@ namespace PriviZo.Mobile.iPhone
             // they must be deleted while their parent ABMultiValue rows still exist. Only property
             // 5 rows own entries in this code.
             string sql = "DELETE FROM ABMultiValueEntry WHERE parent_id IN (SELECT UID FROM ABMultiValue WHERE record_id = " + rowId + " AND property =5)";
-            SQLiteDalsaRio.ExecuteNoneQuery(sql, conn, null, null, ref err);
+            SQLiteClass.ExecuteNoneQuery(sql, conn, null, null, ref err);
 
             // The person's multi-value rows go before the person row, so no step here ever removes
             // the person while its children remain.
             sql = "DELETE FROM ABMultiValue WHERE record_id = " + rowId;
-            SQLiteDalsaRio.ExecuteNoneQuery(sql, conn, null, null, ref err);
+            SQLiteClass.ExecuteNoneQuery(sql, conn, null, null, ref err);
 
             sql = "DELETE FROM ABPerson WHERE ROWID = " + rowId;
             // Only the ABPerson delete decides the result. Earlier steps can delete nothing
             // without making this return false.
-            int count = SQLiteDalsaRio.ExecuteNoneQuery(sql, conn, null, null, ref err);
+            int count = SQLiteClass.ExecuteNoneQuery(sql, conn, null, null, ref err);
 
             if (count > 0)
             {
@@ -384,13 +384,13 @@ namespace PriviZo.Mobile.iPhone
                 // Same order as the single-row delete: entries, then multi-values, then persons,
                 // all in one IN list. For example ids {4, 9} produce " (4,9) ".
                 string sql = "DELETE FROM ABMultiValueEntry WHERE parent_id IN (SELECT UID FROM ABMultiValue WHERE record_id in " + rowsString + " AND property =5)";
-                SQLiteDalsaRio.ExecuteNoneQuery(sql, conn, null, null, ref err);
+                SQLiteClass.ExecuteNoneQuery(sql, conn, null, null, ref err);
 
                 sql = "DELETE FROM ABMultiValue WHERE record_id in " + rowsString;
-                SQLiteDalsaRio.ExecuteNoneQuery(sql, conn, null, null, ref err);
+                SQLiteClass.ExecuteNoneQuery(sql, conn, null, null, ref err);
 
                 sql = "DELETE FROM ABPerson WHERE ROWID in " + rowsString;
-                int count = SQLiteDalsaRio.ExecuteNoneQuery(sql, conn, null, null, ref err);
+                int count = SQLiteClass.ExecuteNoneQuery(sql, conn, null, null, ref err);
 
                 if (count > 0)
                 {
@@ -413,7 +413,7 @@ namespace PriviZo.Mobile.iPhone
         {
             string err = String.Empty;
             string sql = "DELETE FROM ABMultiValue WHERE UID = " + UID;
-            int count = SQLiteDalsaRio.ExecuteNoneQuery(sql, addressBookConn, null, null, ref err);
+            int count = SQLiteClass.ExecuteNoneQuery(sql, addressBookConn, null, null, ref err);
             if (count > 0)
             {
                 return true;
@@ -509,7 +509,7 @@ namespace PriviZo.Mobile.iPhone
             int rowId = -1;
             try
             {
-				name = SQLiteDalsaRio.ReplaceSQL(name);
+				name = SQLiteClass.ReplaceSQL(name);
                 string sql = "select rowid from ABMultiValueLabel where value = '" + name + "'";
                 // Looking the label up first keeps one row per label text, so an existing label is
                 // returned rather than inserted twice.
@@ -546,7 +546,7 @@ namespace PriviZo.Mobile.iPhone
                     return false;
                 }
 
-				name = SQLiteDalsaRio.ReplaceSQL(name);
+				name = SQLiteClass.ReplaceSQL(name);
                 string sql = "Delete From ABMultiValueLabel Where value = '" + name + "'";
                 int result = ExecuteNonQuery(sql);
                 if (result > 0)
@@ -755,7 +755,7 @@ namespace PriviZo.Mobile.iPhone
         private int AddABMultiValueEntryKey(string value)
         {
             int rowId = -1;
-			value = SQLiteDalsaRio.ReplaceSQL(value);
+			value = SQLiteClass.ReplaceSQL(value);
             string sql = "Select ROWID From ABMultiValueEntryKey Where value = '" + value + "'";
             // Returns the existing key's ROWID when present. Otherwise it inserts the key and
             // reads the new ROWID back, giving -1 if the insert fails.
@@ -805,7 +805,7 @@ namespace PriviZo.Mobile.iPhone
             string errMsgEntry = string.Empty;
             string sqlEntry = "SELECT * FROM ABMultiValueEntry WHERE parent_id = " + profileId;
 
-            DataTable dtEntry = SQLiteDalsaRio.ExecuteSQL(sqlEntry, addressBookConn, ref errMsgEntry);
+            DataTable dtEntry = SQLiteClass.ExecuteSQL(sqlEntry, addressBookConn, ref errMsgEntry);
 
             return dtEntry;
         }
@@ -819,7 +819,7 @@ namespace PriviZo.Mobile.iPhone
 		/// <returns></returns>
 		public List<int> SearchPerson(string key)
 		{
-			key = SQLiteDalsaRio.ReplaceSQL(key);
+			key = SQLiteClass.ReplaceSQL(key);
 			List<int> iDs = new List<int>();
 			string errMsgEntry = string.Empty;
 			string sqlEntry = @"select ROWID as ID FROM [ABPerson] WHERE 
@@ -832,7 +832,7 @@ namespace PriviZo.Mobile.iPhone
 						JobTitle like '%{0}%' OR
 						Nickname like '%{0}%' OR
 						CompositeNameFallback like '%{0}%';";
-			DataTable dtEntry = SQLiteDalsaRio.ExecuteSQL(string.Format(sqlEntry, key), addressBookConn, ref errMsgEntry);
+			DataTable dtEntry = SQLiteClass.ExecuteSQL(string.Format(sqlEntry, key), addressBookConn, ref errMsgEntry);
 
 			int id;
 
@@ -857,7 +857,7 @@ namespace PriviZo.Mobile.iPhone
 						(select * from [abgroupmembers]) as C on 
 						B.rowid = C.group_id) as D on A.rowid = D.member_id WHERE
 						D.name like '%{0}%';";
-			dtEntry = SQLiteDalsaRio.ExecuteSQL(string.Format(sqlEntry, key), addressBookConn, ref errMsgEntry);
+			dtEntry = SQLiteClass.ExecuteSQL(string.Format(sqlEntry, key), addressBookConn, ref errMsgEntry);
 
 			if (dtEntry != null && dtEntry.Rows.Count > 0)
 			{
@@ -876,7 +876,7 @@ namespace PriviZo.Mobile.iPhone
 					(select * from [abMultiValue]) as F on 
 					 E.ROWID = F.record_id WHERE
 					 F.value like '%{0}%';";
-			dtEntry = SQLiteDalsaRio.ExecuteSQL(string.Format(sqlEntry, key), addressBookConn, ref errMsgEntry);
+			dtEntry = SQLiteClass.ExecuteSQL(string.Format(sqlEntry, key), addressBookConn, ref errMsgEntry);
 
 			if (dtEntry != null && dtEntry.Rows.Count > 0)
 			{
@@ -897,7 +897,7 @@ namespace PriviZo.Mobile.iPhone
 						H.ROWID = I.parent_id WHERE
 						I.value like '%{0}%') as J on 
 					 ROWID = J.record_id where J.Property = 5;";
-			dtEntry = SQLiteDalsaRio.ExecuteSQL(string.Format(sqlEntry, key), addressBookConn, ref errMsgEntry);
+			dtEntry = SQLiteClass.ExecuteSQL(string.Format(sqlEntry, key), addressBookConn, ref errMsgEntry);
 
 			if (dtEntry != null && dtEntry.Rows.Count > 0)
 			{
@@ -920,12 +920,12 @@ namespace PriviZo.Mobile.iPhone
 		/// <returns></returns>
 		public List<int> SearchPerson(string groupKey, string nameKey, string numberKey, string mailKey, string homepageKey, string addressKey)
 		{
-			groupKey = SQLiteDalsaRio.ReplaceSQL(groupKey);
-			nameKey = SQLiteDalsaRio.ReplaceSQL(nameKey);
-			numberKey = SQLiteDalsaRio.ReplaceSQL(numberKey);
-			mailKey = SQLiteDalsaRio.ReplaceSQL(mailKey);
-			homepageKey = SQLiteDalsaRio.ReplaceSQL(homepageKey);
-			addressKey = SQLiteDalsaRio.ReplaceSQL(addressKey);
+			groupKey = SQLiteClass.ReplaceSQL(groupKey);
+			nameKey = SQLiteClass.ReplaceSQL(nameKey);
+			numberKey = SQLiteClass.ReplaceSQL(numberKey);
+			mailKey = SQLiteClass.ReplaceSQL(mailKey);
+			homepageKey = SQLiteClass.ReplaceSQL(homepageKey);
+			addressKey = SQLiteClass.ReplaceSQL(addressKey);
 
 			List<int> iDs = new List<int>();
 			string errMsgEntry = string.Empty;
@@ -938,7 +938,7 @@ namespace PriviZo.Mobile.iPhone
 						(select * from [abgroupmembers]) as C on 
 						B.rowid = C.group_id) as D on A.rowid = D.member_id WHERE
 						D.name like '%{0}%';";
-				DataTable dtEntry1 = SQLiteDalsaRio.ExecuteSQL(string.Format(sqlEntry, groupKey), addressBookConn, ref errMsgEntry);
+				DataTable dtEntry1 = SQLiteClass.ExecuteSQL(string.Format(sqlEntry, groupKey), addressBookConn, ref errMsgEntry);
 
 				if (dtEntry1 != null && dtEntry1.Rows.Count > 0)
 				{
@@ -963,7 +963,7 @@ namespace PriviZo.Mobile.iPhone
 						Middle like '%{0}%' OR						
 						Nickname like '%{0}%' OR
 						CompositeNameFallback like '%{0}%';";
-				DataTable dtEntry1 = SQLiteDalsaRio.ExecuteSQL(string.Format(sqlEntry, nameKey), addressBookConn, ref errMsgEntry);
+				DataTable dtEntry1 = SQLiteClass.ExecuteSQL(string.Format(sqlEntry, nameKey), addressBookConn, ref errMsgEntry);
 				if (dtEntry1 != null && dtEntry1.Rows.Count > 0)
 				{
 					int id;
@@ -988,7 +988,7 @@ namespace PriviZo.Mobile.iPhone
 					(select * from [abMultiValue] where property = 3) as F on 
 					 E.ROWID = F.record_id WHERE
 					 F.value like '%{0}%';";
-				DataTable dtEntry1 = SQLiteDalsaRio.ExecuteSQL(string.Format(sqlEntry, numberKey), addressBookConn, ref errMsgEntry);
+				DataTable dtEntry1 = SQLiteClass.ExecuteSQL(string.Format(sqlEntry, numberKey), addressBookConn, ref errMsgEntry);
 				if (dtEntry1 != null && dtEntry1.Rows.Count > 0)
 				{
 					int id;
@@ -1011,7 +1011,7 @@ namespace PriviZo.Mobile.iPhone
 					(select * from [abMultiValue] where property = 4) as F on 
 					 E.ROWID = F.record_id WHERE
 					 F.value like '%{0}%';";
-				DataTable dtEntry1 = SQLiteDalsaRio.ExecuteSQL(string.Format(sqlEntry, mailKey), addressBookConn, ref errMsgEntry);
+				DataTable dtEntry1 = SQLiteClass.ExecuteSQL(string.Format(sqlEntry, mailKey), addressBookConn, ref errMsgEntry);
 				if (dtEntry1 != null && dtEntry1.Rows.Count > 0)
 				{
 					int id;
@@ -1034,7 +1034,7 @@ namespace PriviZo.Mobile.iPhone
 					(select * from [abMultiValue] where property = 22) as F on 
 					 E.ROWID = F.record_id WHERE
 					 F.value like '%{0}%';";
-				DataTable dtEntry1 = SQLiteDalsaRio.ExecuteSQL(string.Format(sqlEntry, homepageKey), addressBookConn, ref errMsgEntry);
+				DataTable dtEntry1 = SQLiteClass.ExecuteSQL(string.Format(sqlEntry, homepageKey), addressBookConn, ref errMsgEntry);
 				if (dtEntry1 != null && dtEntry1.Rows.Count > 0)
 				{
 					int id;
@@ -1059,7 +1059,7 @@ namespace PriviZo.Mobile.iPhone
 						H.ROWID = I.parent_id WHERE
 						I.value like '%{0}%') as J on 
 					 ROWID = J.record_id where J.Property = 5;";
-				DataTable dtEntry1 = SQLiteDalsaRio.ExecuteSQL(string.Format(sqlEntry, addressKey), addressBookConn, ref errMsgEntry);
+				DataTable dtEntry1 = SQLiteClass.ExecuteSQL(string.Format(sqlEntry, addressKey), addressBookConn, ref errMsgEntry);
 				if (dtEntry1 != null && dtEntry1.Rows.Count > 0)
 				{
 					int id;
@@ -1095,9 +1095,9 @@ namespace PriviZo.Mobile.iPhone
 
         public List<int> SreachPerson(string first, string middle, string last, SQLiteConnection conn)
         {
-			first = SQLiteDalsaRio.ReplaceSQL(first);
-			middle = SQLiteDalsaRio.ReplaceSQL(middle);
-			last = SQLiteDalsaRio.ReplaceSQL(last);
+			first = SQLiteClass.ReplaceSQL(first);
+			middle = SQLiteClass.ReplaceSQL(middle);
+			last = SQLiteClass.ReplaceSQL(last);
 			// An empty name part is matched with "is null", because "= null" never matches in SQL.
 			// This mirrors EditABPerson, which stores empty parts as null.
 			if (string.IsNullOrEmpty(first))
@@ -1131,7 +1131,7 @@ namespace PriviZo.Mobile.iPhone
 			// The arguments are passed as first, last, middle, which matches the placeholder order
 			// first {0}, last {1}, middle {2}. The match is exact, not LIKE.
 			sqlEntry = @"select ROWID as ID from [abperson] WHERE first {0} and last {1} and middle {2};";
-			DataTable dtEntry = SQLiteDalsaRio.ExecuteSQL(string.Format(sqlEntry,first,last,middle), conn, ref errMsgEntry);
+			DataTable dtEntry = SQLiteClass.ExecuteSQL(string.Format(sqlEntry,first,last,middle), conn, ref errMsgEntry);
 
 			if (dtEntry != null && dtEntry.Rows.Count > 0)
 			{
@@ -1163,7 +1163,7 @@ namespace PriviZo.Mobile.iPhone
                 // SQLiteConnection.CreateFile creates an empty file at the path and replaces any
                 // file already there. The tables are then built by CreateDB for the given version.
                 SQLiteConnection.CreateFile(path);
-                SQLiteConnection conn = SQLiteDalsaRio.GetSQLiteConnection("Data Source=" + path + ";Version=3");
+                SQLiteConnection conn = SQLiteClass.GetSQLiteConnection("Data Source=" + path + ";Version=3");
                 bool flag = CreateDB(conn, iphoneVersion);
                 conn.Close();
                 return flag;
