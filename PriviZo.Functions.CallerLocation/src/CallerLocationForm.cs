@@ -10,7 +10,7 @@ namespace PriviZo.Functions.CallerLocation
     public partial class CallerLocationForm : ndGuiBaseForm
     {
         protected iPhoneInterface ndMobile;
-        private CallerLocation callerLocationClass;
+        private CallerLocation callerLocation;
 
         public CallerLocationForm(iPhoneInterface Mobile, ResourceInterface iResource)
         {
@@ -50,10 +50,10 @@ namespace PriviZo.Functions.CallerLocation
             txt_ZipCode.BackColor = System.Drawing.Color.White;
             txt_ZipCode.ForeColor = System.Drawing.Color.Blue;
 
-            callerLocationClass = new CallerLocation();
+            callerLocation = new CallerLocation();
 
             //读取数据库信息
-            string _dbInfo = callerLocationClass.GetDataBaseInfo();
+            string _dbInfo = callerLocation.GetDataBaseInfo();
 
             // An empty string means no database info, so the designer placeholder count and date
             // stay on screen.
@@ -109,7 +109,7 @@ namespace PriviZo.Functions.CallerLocation
             this.txt_AreaCode.Text = String.Empty;
             this.txt_ZipCode.Text = String.Empty;
 
-            string _locationinfo = callerLocationClass.GetLocationInfo(this.ndSearch.Text);
+            string _locationinfo = callerLocation.GetLocationInfo(this.ndSearch.Text);
 
             if (_locationinfo != String.Empty)
             {
@@ -127,7 +127,7 @@ namespace PriviZo.Functions.CallerLocation
         private void CallerLocationForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Disposes the lookup object created in InitControls when the form closes.
-            callerLocationClass.Dispose();
+            callerLocation.Dispose();
         }
     }
 }
