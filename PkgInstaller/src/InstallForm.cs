@@ -74,7 +74,7 @@ namespace PkgInstaller
         public InstallForm()
         {
             FormClosing += InstallForm_FormClosing;
-            Load += MainForm_Load;
+            Load += InstallForm_Load;
             InitializeComponent();
 
         }
@@ -156,13 +156,13 @@ namespace PkgInstaller
                 }
             }
         }
-        private System.Windows.Forms.PictureBox _pic_AtiveSync;
-        internal virtual System.Windows.Forms.PictureBox pic_AtiveSync
+        private System.Windows.Forms.PictureBox _pic_ActiveSync;
+        internal virtual System.Windows.Forms.PictureBox pic_ActiveSync
         {
             [System.Diagnostics.DebuggerNonUserCode()]
-            get { return _pic_AtiveSync; }
+            get { return _pic_ActiveSync; }
             [System.Diagnostics.DebuggerNonUserCode(), MethodImpl(MethodImplOptions.Synchronized)]
-            set { _pic_AtiveSync = value; }
+            set { _pic_ActiveSync = value; }
         }
 
         [System.Diagnostics.DebuggerStepThrough()]
@@ -176,10 +176,10 @@ namespace PkgInstaller
             this.Panel1 = new System.Windows.Forms.Panel();
             this.lbl_Info = new System.Windows.Forms.Label();
             this.Timer1 = new System.Windows.Forms.Timer(this.components);
-            this.pic_AtiveSync = new System.Windows.Forms.PictureBox();
+            this.pic_ActiveSync = new System.Windows.Forms.PictureBox();
             ((System.ComponentModel.ISupportInitialize)this.pic_icon).BeginInit();
             this.Panel1.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)this.pic_AtiveSync).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)this.pic_ActiveSync).BeginInit();
             this.SuspendLayout();
             //
             //lbl_Status
@@ -232,14 +232,14 @@ namespace PkgInstaller
             this.lbl_Info.TabIndex = 3;
             this.lbl_Info.Text = "#正在获取软件信息 ...\r\n";
             //
-            //pic_AtiveSync
+            //pic_ActiveSync
             //
-            this.pic_AtiveSync.Location = new System.Drawing.Point(5, 171);
-            this.pic_AtiveSync.Name = "pic_AtiveSync";
-            this.pic_AtiveSync.Size = new System.Drawing.Size(18, 18);
-            this.pic_AtiveSync.SizeMode = PictureBoxSizeMode.CenterImage;
-            this.pic_AtiveSync.TabIndex = 5;
-            this.pic_AtiveSync.TabStop = false;
+            this.pic_ActiveSync.Location = new System.Drawing.Point(5, 171);
+            this.pic_ActiveSync.Name = "pic_ActiveSync";
+            this.pic_ActiveSync.Size = new System.Drawing.Size(18, 18);
+            this.pic_ActiveSync.SizeMode = PictureBoxSizeMode.CenterImage;
+            this.pic_ActiveSync.TabIndex = 5;
+            this.pic_ActiveSync.TabStop = false;
             //
             //InstallForm
             //
@@ -247,7 +247,7 @@ namespace PkgInstaller
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = SystemColors.Control;
             this.ClientSize = new System.Drawing.Size(384, 205);
-            this.Controls.Add(this.pic_AtiveSync);
+            this.Controls.Add(this.pic_ActiveSync);
             this.Controls.Add(this.Panel1);
             this.Controls.Add(this.lbl_Status);
             this.Controls.Add(this.btnCancel);
@@ -261,7 +261,7 @@ namespace PkgInstaller
             this.TopMost = true;
             ((System.ComponentModel.ISupportInitialize)this.pic_icon).EndInit();
             this.Panel1.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)this.pic_AtiveSync).EndInit();
+            ((System.ComponentModel.ISupportInitialize)this.pic_ActiveSync).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -1111,7 +1111,7 @@ namespace PkgInstaller
             e.Cancel = (btnCancel.Enabled == false);
         }
 
-        private void MainForm_Load(object sender, System.EventArgs e)
+        private void InstallForm_Load(object sender, System.EventArgs e)
         {
             this.Text = Language.GetString("Install.Text");
             lbl_Info.Text = Language.GetString("Install.Label.GetMessage");
@@ -1146,12 +1146,12 @@ namespace PkgInstaller
         {
             // The counter cycles 1 to 16 and picks the ActiveSync_1 to ActiveSync_16 images. At a
             // 150 ms tick one cycle takes 2.4 seconds.
-            counter = (int)(counter + 1);
+            counter = counter + 1;
             if (counter > 16)
             {
                 counter = 1;
             }
-            pic_AtiveSync.Image = (System.Drawing.Image)PkgInstaller.My.Resources.Resources.ResourceManager.GetObject(("ActiveSync_" + counter.ToString()), System.Globalization.CultureInfo.CurrentCulture);
+            pic_ActiveSync.Image = (System.Drawing.Image)PkgInstaller.My.Resources.Resources.ResourceManager.GetObject(("ActiveSync_" + counter.ToString()), System.Globalization.CultureInfo.CurrentCulture);
 
 
         }
@@ -1176,11 +1176,11 @@ namespace PkgInstaller
        //process:检测firmware的范围内是否有同名的的(|2.0|)
         private bool CheckFirmware(string firmwareRange)
         {
-            string[] lstFirea = firmwareRange.Split(',');
-             foreach (string TempString in lstFirea)
+            string[] firmwares = firmwareRange.Split(',');
+             foreach (string firmware in firmwares)
             {
-                string fstring = TempString.Trim(new char[] {' ',','}).Replace(".", "");
-                if ((fstring.CompareTo(ndMobile.Version.Replace(".", "")) == 0) || Conversions.ToDouble(fstring) == ndMobile.VersionNumber)
+                string version = firmware.Trim(new char[] {' ',','}).Replace(".", "");
+                if ((version.CompareTo(ndMobile.Version.Replace(".", "")) == 0) || Conversions.ToDouble(version) == ndMobile.VersionNumber)
                 {
                     return true;
                 }

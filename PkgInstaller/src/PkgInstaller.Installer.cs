@@ -70,22 +70,21 @@ namespace PkgInstaller {
         
         internal static void Log(string text) {
             try {
-                string fg = (System.AppDomain.CurrentDomain.BaseDirectory + "pkgInstaller.log");
+                string logFile = (System.AppDomain.CurrentDomain.BaseDirectory + "pkgInstaller.log");
                 
-                if (!System.IO.File.Exists(fg)) {
-                    System.IO.File.Create(fg).Dispose();
+                if (!System.IO.File.Exists(logFile)) {
+                    System.IO.File.Create(logFile).Dispose();
                 }
                 
-                using (StreamWriter su = new StreamWriter(fg, true)) {
-                    su.WriteLine(System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
-                    su.WriteLine(text);
-                    su.WriteLine();
-                    su.Flush();
+                using (StreamWriter writer = new StreamWriter(logFile, true)) {
+                    writer.WriteLine(System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+                    writer.WriteLine(text);
+                    writer.WriteLine();
+                    writer.Flush();
                 }
             }
             catch (System.Exception ex) {
                 ProjectData.SetProjectError(ex);
-                System.Exception ax = ex;
                 ProjectData.ClearProjectError();
             }
         }
