@@ -197,15 +197,15 @@ namespace PriviZo.Functions.Wallpaper
             catch (Exception e)
             {
             }
-            int nRandomCountt = 0;
+            int nRandomCount = 0;
             string[] paths = Directory.GetFiles(mRandomFolder);
             foreach (string path in paths)
             {
-                nRandomCountt++;
+                nRandomCount++;
                 AddImageToLvwRandom(path);
             }
 
-            if (nRandomCountt > 0)
+            if (nRandomCount > 0)
             {
                 tabPanel1.Pages.Add(new TabPanelPage(PnlRandomPaper, ndResource.Language.GetString("Wallpaper.Button.Getrandom")));
                 PnlRandomPaper.Visible = true; 
@@ -323,33 +323,33 @@ namespace PriviZo.Functions.Wallpaper
             if (tabPanel1.SelectedIndex == 0)
             {
                 btnDownload.Visible = false;
-                SelectNetworkTap();
+                SelectNetworkTab();
             }
             else if (tabPanel1.SelectedIndex == 1)
             {
                 btnDownload.Visible = true;
-                SelectLocalTap();
+                SelectLocalTab();
             }
             else if (tabPanel1.SelectedIndex == 2)
             {
                 btnDownload.Visible = false;
-                SelectRandomTap();
+                SelectRandomTab();
             }
         }
 
-        private void SelectNetworkTap()
+        private void SelectNetworkTab()
         {
             setPnlWallpaperImage(currentNetworkImagePath);
         }
 
-        private void SelectLocalTap()
+        private void SelectLocalTab()
         {
             this.ActiveControl = lvwWallpaper;
             setPnlWallpaperImage("");
             EnableControls();
         }
 
-        private void SelectRandomTap()
+        private void SelectRandomTab()
         {
             this.ActiveControl = lvwRandomPaper;
             //若有，则默认显示第0张；若无则不显示
