@@ -276,7 +276,7 @@ namespace PkgInstaller
 
                 // The connect event may arrive off the UI thread. It is marshalled onto the UI
                 // thread, where every control update and device call in this form runs.
-                this.BeginInvoke(mydelegate, sender, (NotificationMessage)args);
+                this.BeginInvoke(mydelegate, sender, args);
 
                 return;
             }
