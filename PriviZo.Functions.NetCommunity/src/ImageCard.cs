@@ -57,7 +57,7 @@ namespace PriviZo.Functions.NetCommunity
                     // The thumbnail is built once, at the panel size at the time of assignment.
                     // Resizing the card later only stretches it, because the layout is Stretch.
                     // The getter still returns the original image, not the thumbnail.
-                    m_pnlImage.BackgroundImage = GetMinPic((Image)m_Image, m_pnlImage.Size);
+                    m_pnlImage.BackgroundImage = GetMinPic(m_Image, m_pnlImage.Size);
                 }
                 else
                 {
@@ -286,13 +286,13 @@ namespace PriviZo.Functions.NetCommunity
             {
                 if (objImage.Height < objImage.Width)
                 {
-                    NewWidth = (int)(objImage.Width / ((float)objImage.Height / (float)MaxSize.Height));
+                    NewWidth = (int)(objImage.Width / ((float)objImage.Height / MaxSize.Height));
                     NewHeight = MaxSize.Height;
                 }
                 else
                 {
                     NewWidth = MaxSize.Width;
-                    NewHeight = (int)(objImage.Height / ((float)objImage.Width / (float)MaxSize.Width));
+                    NewHeight = (int)(objImage.Height / ((float)objImage.Width / MaxSize.Width));
 
                 }
                 // GetThumbnailImage returns a new image, so the caller's image is left unchanged.
