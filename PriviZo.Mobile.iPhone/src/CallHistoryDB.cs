@@ -635,12 +635,12 @@ namespace PriviZo.Mobile.iPhone
                         string appendSql = "Insert OR Replace Into [call] Values(@rowid,@address,@date,@duration,@flags,@id);";
                         SQLiteParameter[] appendParams = new SQLiteParameter[]
                         {
-                            new SQLiteParameter("@rowid", (object)Common.DBConvertToInt32(row[0]))
-                          , new SQLiteParameter("@address", (object)((row[1] as string) ?? string.Empty))
-                          , new SQLiteParameter("@date", (object)Common.DBConvertToInt32(row[2]))
-                          , new SQLiteParameter("@duration", (object)Common.DBConvertToInt32(row[3]))
-                          , new SQLiteParameter("@flags", (object)Common.DBConvertToInt32(row[4]))
-                          , new SQLiteParameter("@id", (object)Common.DBConvertToInt32(row[5]))
+                            new SQLiteParameter("@rowid", Common.DBConvertToInt32(row[0]))
+                          , new SQLiteParameter("@address", ((row[1] as string) ?? string.Empty))
+                          , new SQLiteParameter("@date", Common.DBConvertToInt32(row[2]))
+                          , new SQLiteParameter("@duration", Common.DBConvertToInt32(row[3]))
+                          , new SQLiteParameter("@flags", Common.DBConvertToInt32(row[4]))
+                          , new SQLiteParameter("@id", Common.DBConvertToInt32(row[5]))
                         };
                         string appendMsg = string.Empty;
                         SQLiteClass.ExecuteNoneQuery(appendSql, this.callHistoryConn, appendParams, null, ref appendMsg);
@@ -671,8 +671,8 @@ namespace PriviZo.Mobile.iPhone
                         string appendSql = "Insert OR Replace Into [_SqliteDatabaseProperties] Values(@key,@value);";
                         SQLiteParameter[] appendParams = new SQLiteParameter[]
                         {
-                            new SQLiteParameter("@key", (object)((row[0] as string) ?? string.Empty))
-                          , new SQLiteParameter("@value", (object)((row[1] as string) ?? string.Empty))
+                            new SQLiteParameter("@key", ((row[0] as string) ?? string.Empty))
+                          , new SQLiteParameter("@value", ((row[1] as string) ?? string.Empty))
                         };
                         string appendMsg = string.Empty;
                         SQLiteClass.ExecuteNoneQuery(appendSql, this.callHistoryConn, appendParams, null, ref appendMsg);

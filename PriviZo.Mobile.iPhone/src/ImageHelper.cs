@@ -211,7 +211,7 @@ namespace PriviZo.Mobile.iPhone
                 }
                 catch { }
                 EncoderParameters eps = new EncoderParameters(1);
-                eps.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)algorithm);
+                eps.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, algorithm);
                 img.Save(savepath, imageCodecInfo, eps);
                 return;
             }

@@ -330,10 +330,10 @@ namespace PriviZo.Mobile.iPhone
 				// data4 is read but not used further.
 				int data4 = BitConverter.ToInt32(data, i*4);
 
-				u0 = (int) data[i * 4];
-				u1 = (int) data[i * 4 + 1];
-				vval = (int) data[i * 4 + 2];
-				yval = (int) data[i * 4 + 3];
+				u0 = data[i * 4];
+				u1 = data[i * 4 + 1];
+				vval = data[i * 4 + 2];
+				yval = data[i * 4 + 3];
 
 				YUV2RGB(u1, u0, vval, out r, out g, out b);
 				dataRgb[6*i+0] = (byte) r;
@@ -409,9 +409,9 @@ namespace PriviZo.Mobile.iPhone
 
 			for (int i=0; i<data.Length/3; i++)
 			{
-				rr = (ushort)data[3*i];
-				gg = (ushort)data[3*i+1];
-				bb = (ushort)data[3*i+2];
+				rr = data[3*i];
+				gg = data[3*i+1];
+				bb = data[3*i+2];
 
 				// Keeps the top 5 bits of each 8-bit channel; bit 15 is always left zero. White
 				// 255,255,255 packs to 0x7FFF.
