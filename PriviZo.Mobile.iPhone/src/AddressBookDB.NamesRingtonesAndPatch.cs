@@ -739,15 +739,15 @@ namespace PriviZo.Mobile.iPhone
                 // false.
                 if (iphoneVersion.StartsWith("1"))
                 {
-                    return SortPathInstall_For_1_X(pyVersion);
+                    return SortPatchInstall_For_1_X(pyVersion);
                 }
                 else if (iphoneVersion.StartsWith("2"))
                 {
-                    return SortPathInstall_For_2_X(pyVersion);
+                    return SortPatchInstall_For_2_X(pyVersion);
                 }
                 else if (iphoneVersion.StartsWith("3"))
                 {
-                    return SortPathInstall_For_3_X(pyVersion);
+                    return SortPatchInstall_For_3_X(pyVersion);
                 }
             }
             return false;

@@ -15,7 +15,7 @@ namespace PriviZo.Mobile.iPhone
         /// Nothing is changed when the main pinyin file is missing. The custom file alone is never
         /// enough to install.
         /// </summary>
-        private bool SortPathInstall_For_1_X(string pyVersion)
+        private bool SortPatchInstall_For_1_X(string pyVersion)
         {
             if (!File.Exists(pyDatPath))
             {

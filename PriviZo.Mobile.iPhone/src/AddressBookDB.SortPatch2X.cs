@@ -18,7 +18,7 @@ namespace PriviZo.Mobile.iPhone
 		/// 为2.x版本安装拼音补丁 
 		/// </summary>
 		/// <returns></returns>
-		private bool SortPathInstall_For_2_X(string pyVersion)
+		private bool SortPatchInstall_For_2_X(string pyVersion)
 		{
 			//检查后再连接
 			if (File.Exists(pyDatPath) == false)

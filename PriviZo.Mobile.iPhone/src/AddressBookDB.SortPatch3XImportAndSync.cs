@@ -18,7 +18,7 @@ namespace PriviZo.Mobile.iPhone
 	{
 		#region 联系人排序表路径
 
-		private bool SortPathInstall_For_3_X(string pyVersion)
+		private bool SortPatchInstall_For_3_X(string pyVersion)
 		{
 			// Returns false without touching the database when the built-in pinyin file is missing
 			// or the connection is not open.
